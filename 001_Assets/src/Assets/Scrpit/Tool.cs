@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Util
+{
+    private static int InstanceID = 100000;
+    public static int GenerateInstanceID() {
+        return InstanceID += 1;
+    }
+}
