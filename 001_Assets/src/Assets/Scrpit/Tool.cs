@@ -1,10 +1,13 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class Util
+namespace Tool
 {
-    private static int InstanceID = 100000;
-    public static int GenerateInstanceID() {
-        return InstanceID += 1;
+    public class Util
+    {
+        private static int InstanceID = 100000;
+        public static int GenerateInstanceID() {
+            return InstanceID += 1;
+        }
     }
 }

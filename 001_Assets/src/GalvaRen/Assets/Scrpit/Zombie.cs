@@ -1,11 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
-using PathologicalGames;
 using Spine;
 using Tool;
 using UnityEngine;
 using Spine.Unity;
-using UnityEngine.Scripting;
 using UnityEngine.UI;
 using Color = UnityEngine.Color;
 
