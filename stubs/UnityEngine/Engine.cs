@@ -153,11 +153,27 @@ namespace UnityEngine
 
         internal static void Added(Component c)
         {
+            InitSerialized(c);
             if (c is Behaviour b) behaviours.Add(b);
             if (c is Collider2D col) Physics2D.colliders.Add(col);
             if (c is Collider col3) Physics.colliders.Add(col3);
             if (c is Camera cam) Camera.all.Add(cam);
             if (cloning == 0 && c is Behaviour be && IsLive(c.go) && c.go.activeInHierarchy) Wake(be);
+        }
+
+        // As Unity's serializer does, a script's serialized strings, arrays, lists and events are never null.
+        static void InitSerialized(Component c)
+        {
+            for (var t = c.GetType(); t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsInitOnly || f.GetValue(c) != null) continue;
+                    var ft = f.FieldType;
+                    if (ft == typeof(string)) f.SetValue(c, "");
+                    else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) || typeof(Events.UnityEventBase).IsAssignableFrom(ft))
+                        f.SetValue(c, Activator.CreateInstance(ft));
+                }
         }
 
         static void Wake(Behaviour b)

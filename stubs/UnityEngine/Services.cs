@@ -151,6 +151,11 @@ namespace UnityEngine.SceneManagement
         internal SceneData data;
         public string name => data?.name;
         public bool isLoaded => data != null && data.loaded;
+        public GameObject[] GetRootGameObjects()
+        {
+            var d = data;
+            return Engine.gameObjects.Where(g => g.scene == d && g.transform.parent == null).ToArray();
+        }
     }
 
     public static class SceneManager
@@ -190,6 +195,8 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
+        public static int sceneCount => scenes.Count(s => s.loaded);
+        public static Scene GetSceneAt(int index) => new Scene { data = scenes.Where(s => s.loaded).ElementAt(index) };
         public static Scene GetSceneByName(string name) => new Scene { data = scenes.FirstOrDefault(s => s.loaded && s.name == name) };
 
         static SceneData Load(string name, Action build)
