@@ -107,6 +107,7 @@ public static class FirstScene
         var shopPanel = P("Shop", c, false);
         B.Text(P("CoinBar", P("CoinBar", main)), "Text");
         var start = B.Btn(main, "Start", ui.BeginGame);
+        B.Btn(main, "Clear", ui.Clear);
         lang.begin_tx = B.Text(T(start), "Text");
         B.Text(T(start), "tip");
         B.Text(T(start), "number");

@@ -2,7 +2,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -13,7 +12,6 @@ public static class GameStart
 
     public static void Boot(string firstScene = "First")
     {
-        ResetStatics();
         Engine.Reset();
         foreach (var file in new[] { "Prop.json", "Recharge.json" })
         {
@@ -28,13 +26,5 @@ public static class GameStart
         LevelScenes.Register();
         SceneManager.RegisterScene("First", FirstScene.Build);
         SceneManager.LoadScene(firstScene);
-    }
-
-    // A fresh process: the game's static singletons start empty, as after Unity's domain reload.
-    static void ResetStatics()
-    {
-        foreach (var t in typeof(UIManager).Assembly.GetTypes().Where(t => !t.Name.Contains('<') && !t.ContainsGenericParameters))
-            foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                if (!f.IsLiteral && !f.IsInitOnly && !f.FieldType.IsValueType) f.SetValue(null, null);
     }
 }

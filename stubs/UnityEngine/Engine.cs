@@ -37,12 +37,11 @@ namespace UnityEngine
             assetMode = false; cloning = 0; fixedClock = 0;
             Time.Reset(); Input.SetTouches(); SceneManager.Reset(); Resources.Reset(); Physics2D.Reset();
             PlayerPrefs.Load();
-            var game = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name == "Assembly-CSharp");
-            if (game != null && gameStatics == null)
-                gameStatics = game.GetTypes().Where(t => !t.ContainsGenericParameters)
+            if (gameStatics == null)
+                gameStatics = Assembly.Load("Assembly-CSharp").GetTypes().Where(t => !t.ContainsGenericParameters)
                     .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     .Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => f.GetValue(null));
-            foreach (var kv in gameStatics ?? new Dictionary<FieldInfo, object>()) kv.Key.SetValue(null, kv.Value);
+            foreach (var kv in gameStatics) kv.Key.SetValue(null, kv.Value);
         }
 
         sealed class Scope : IDisposable { public void Dispose() => assetMode = false; }
