@@ -218,10 +218,7 @@ namespace UnityTool
         /// </summary>
         private void SetLine(Vector2 endPos)
         {
-            var originPos = (Vector2)transform.position;
-            endPos.y = 0;
-            originPos.y = 0;
-            var px = Vector2.Distance(originPos, endPos) / density;
+            var px = Mathf.Abs(endPos.x - transform.position.x) / density;
             for (int i = 0; i < density; i++)
             {
                 line.SetPosition(i, GetPosition(i * px));  //x(i)=距离/线条顶点数
