@@ -44,8 +44,7 @@ public static class LevelScenes
         player.yindao.SetActive(false);
         player.houtui.SetActive(false);
 
-        At(Go("WeaponPoint", pl.transform), 0.5f, 0.7f);
-        var ray = Go("ParabolaRay", At(Go("Hand", pl.transform), 0.5f, 0.7f).transform, typeof(ParabolaRay)).GetComponent<ParabolaRay>();
+        var ray = Go("ParabolaRay", At(Go("WeaponPoint", pl.transform), 0.5f, 0.7f).transform, typeof(ParabolaRay)).GetComponent<ParabolaRay>();
         ray.weaponPrefabs = Weapons;
         ray.weapon = Weapons.Select(w => Go("Hold" + w.name, ray.transform, typeof(SpriteRenderer))).ToArray();
         foreach (var w in ray.weapon) w.SetActive(false);

@@ -10,16 +10,12 @@ public static class MouseLasterScene
     {
         var cam = At(Go("Main Camera", null, typeof(Camera)), 0, 0, -10);
         cam.tag = "MainCamera";
-        GameObject dot, shot;
-        using (Engine.AssetScope())
-        {
-            dot = Go("Dot", null, typeof(SpriteRenderer));
-            shot = Box(Go("Shot", null, typeof(SpriteRenderer)), 0.3f, 0.3f, true);
-        }
+        GameObject shot;
+        using (Engine.AssetScope()) shot = Box(Go("Shot", null, typeof(SpriteRenderer)), 0.3f, 0.3f, true);
         var ray = At(Go("ParabolaRay", null, typeof(LineRenderer), typeof(UnityTool.ParabolaRay)), -6, -2).GetComponent<UnityTool.ParabolaRay>();
         ray.weapon = Go("Weapon", ray.transform, typeof(SpriteRenderer));
         (ray.shot, ray.aa, ray.bb, ray.hits) = (shot, Go("A"), Go("B"), Go("Hits", null, typeof(SpriteRenderer)));
-        (ray.parabolaRayDot, ray.sphere, ray.line) = (Go("ParabolaRayDot"), dot, ray.GetComponent<LineRenderer>());
+        (ray.parabolaRayDot, ray.sphere, ray.line) = (Go("ParabolaRayDot"), Dot, ray.GetComponent<LineRenderer>());
         (ray.density, ray.space, ray.test) = (30, 0.4f, 30);
         At(Go("Player", null, typeof(Animator)), -6.5f, -2.5f).tag = "Player";
         Go("WeaponOBJ");
