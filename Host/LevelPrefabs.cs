@@ -59,7 +59,7 @@ public static class LevelPrefabs
         At(Go("HUD", z.transform), 0, 1.8f);
         Part(z, "Head", 0, 1.1f, 0.6f, 0.6f);
         Part(z, "Body", 0, 0, 0.9f, 1.6f);
-        if (type == 2) Part(z, "Shield", -0.55f, 0, 0.2f, 1.6f);
+        if (type == 2) Part(z, "Shield", -0.8f, 0, 0.4f, 1.6f);
         if (type == 4)
         {
             var zb = z.GetComponent<Zombie>();

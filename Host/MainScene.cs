@@ -32,7 +32,7 @@ public static class LevelScenes
         var pl = Box(At(Go("Player", null, typeof(SkeletonAnimation), typeof(AudioSource), typeof(Player)), -5.4f, -2.3f), 1.4f, 2.4f);
         pl.tag = "Player";
         var sk = pl.GetComponent<SkeletonAnimation>();
-        sk.skeletonDataAsset = Skeleton().Duration("touzhi", 0.5f).Event("touzhi", 0.05f, "START", "fs").Event("touzhi", 0.35f, "START", "js");
+        sk.skeletonDataAsset = Skeleton().Duration("touzhi", 0.5f).Event("touzhi", 0.05f, "START", "fs").Event("touzhi", 0.45f, "START", "js");
         sk.loop = true;
         sk.AnimationName = "daiji";
         Go("Point", pl.transform);

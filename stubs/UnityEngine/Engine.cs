@@ -35,7 +35,7 @@ namespace UnityEngine
             gameObjects.Clear(); byName.Clear(); byTag.Clear(); behaviours.Clear();
             coroutines.Clear(); invokes.Clear(); destroys.Clear(); pendingOps.Clear();
             assetMode = false; cloning = 0; fixedClock = 0;
-            Time.Reset(); Input.SetTouches(); SceneManager.Reset(); Resources.Reset(); Physics2D.Reset();
+            Time.Reset(); Input.SetTouches(); SceneManager.Reset(); Resources.Reset(); Physics2D.Reset(); Physics.colliders.Clear(); Camera.all.Clear();
             PlayerPrefs.Load();
             if (gameStatics == null)
                 gameStatics = Assembly.Load("Assembly-CSharp").GetTypes().Where(t => !t.ContainsGenericParameters)

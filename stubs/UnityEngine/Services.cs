@@ -164,7 +164,11 @@ namespace UnityEngine.SceneManagement
         static readonly List<SceneData> scenes = new List<SceneData>();
         internal static SceneData building;
 
-        internal static void Reset() { registered.Clear(); scenes.Clear(); building = null; }
+        internal static void Reset()
+        {
+            foreach (var s in scenes) s.loaded = false;
+            registered.Clear(); scenes.Clear(); building = null;
+        }
         internal static SceneData Active() => scenes.FirstOrDefault(s => s.loaded) ?? Load("Untitled", null);
 
         /// <summary>Registers a scene by name with the code that builds its objects (no scene files).</summary>

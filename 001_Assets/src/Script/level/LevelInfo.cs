@@ -100,7 +100,7 @@ public class LevelInfo : MonoBehaviour
         for (int i = 0; i < 3; i++)
         {
             CurrentLevel.init.weaponLimit[i] = -1;
-            if (Data.init.GetEquipList(i)[0] != "0")//如果格子上有装备
+            if (Data.init.GetEquipList(i)[1] != "0")//如果格子上有装备
             {
                 for (int k = 0; k < ReadProp.init.Prop.Count; k++)
                 {
