@@ -38,12 +38,6 @@ public class LevelTests
         }
     }
 
-    static void Finger(float x, float y, TouchPhase phase)
-    {
-        Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(x, y), phase = phase });
-        Engine.Step(1 / 60f);
-    }
-
     [Fact]
     public void Begin_shows_the_day_fills_the_weapon_bar_selects_the_saved_weapon_runs_the_player_in_and_starts_the_timer()
     {
@@ -80,11 +74,11 @@ public class LevelTests
     {
         Save(1, 1002, 1015);
         Play.Do(Start, "wait 6");
-        Finger(377, 292, TouchPhase.Began);
-        Finger(250, 292, TouchPhase.Moved);
-        Finger(200, 292, TouchPhase.Moved);
+        Play.Finger(377, 292, TouchPhase.Began);
+        Play.Finger(250, 292, TouchPhase.Moved);
+        Play.Finger(200, 292, TouchPhase.Moved);
         Assert.True(ParabolaRay.init.parabolaRayDot.activeSelf);
-        Finger(200, 292, TouchPhase.Ended);
+        Play.Finger(200, 292, TouchPhase.Ended);
         Input.SetTouches();
         Play.Do("wait 0.3");
         Assert.False(ParabolaRay.init.parabolaRayDot.activeSelf);

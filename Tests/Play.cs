@@ -31,5 +31,12 @@ static class Play
         return GameObject.Find(path.Substring(0, slash)).transform.Find(path.Substring(slash + 1)).gameObject;
     }
 
+    /// <summary>One frame with finger 0 at (x, y) in this phase, for a check in the middle of a gesture.</summary>
+    public static void Finger(float x, float y, TouchPhase phase)
+    {
+        Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(x, y), phase = phase });
+        Engine.Step(1f / 60);
+    }
+
     public static string Text(string path) => At(path).GetComponent<UnityEngine.UI.Text>().text;
 }

@@ -3,20 +3,14 @@ using Xunit;
 
 public class ToolTests
 {
-    static void Finger(float x, float y, TouchPhase phase)
-    {
-        Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(x, y), phase = phase });
-        Engine.Step(1f / 60);
-    }
-
     [Fact]
     public void Mouse_aiming_shows_the_dots_and_the_line_to_the_wall_then_shoots_under_WeaponOBJ()
     {
         Play.Boot(scene: "MouseLaster");
-        Finger(960, 540, TouchPhase.Began);
+        Play.Finger(960, 540, TouchPhase.Began);
         var ray = UnityTool.ParabolaRay.init;
         var animator = GameObject.FindWithTag("Player").GetComponent<Animator>();
-        Finger(700, 400, TouchPhase.Moved);
+        Play.Finger(700, 400, TouchPhase.Moved);
         Assert.True(ray.parabolaRayDot.activeSelf);
         Assert.True(animator.GetBool("isTarget"));
         Assert.Equal(ray.density, ray.parabolaRayDot.transform.childCount);
@@ -25,7 +19,7 @@ public class ToolTests
         float before = ray.line.GetPosition(ray.density - 1).y;
         Assert.InRange(end.y, before, before + 0.5f);
 
-        Finger(700, 400, TouchPhase.Ended);
+        Play.Finger(700, 400, TouchPhase.Ended);
         Input.SetTouches();
         Engine.Step(1f / 60);
         Assert.False(animator.GetBool("isTarget"));
