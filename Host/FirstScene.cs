@@ -22,8 +22,6 @@ public static class FirstScene
         a.openUI = Array.ConvertAll(open ?? new Transform[0], t => t.gameObject);
         a.closeUI = Array.ConvertAll(close ?? new Transform[0], t => t.gameObject);
         a.pause = pause;
-        a.early = new UnityEvent();
-        a.late = new UnityEvent();
         if (early != null) a.early.AddListener(early);
         if (late != null) a.late.AddListener(late);
         b.onClick.AddListener(a.Click);
@@ -91,8 +89,6 @@ public static class FirstScene
         ui.shopSprite = B.Sprites("ShopUI/", 5);
         ui.number = B.Sprites("Number/", 10);
         ui.lvNumber = B.Sprites("LvNumber/", 10);
-        ui.levelPrefabs = new GameObject[0];
-        ui.shopWeapon = new GameObject[0];
         ui.shopPrefabs = new[] { Resources.Load<GameObject>("Prefabs/ShopItem") };
         ui.purchasePrefabs = new[] { Resources.Load<GameObject>("Prefabs/Purchase") };
         ui.damageText = Resources.Load<GameObject>("Prefabs/DamageText");
