@@ -1,4 +1,3 @@
-using System;
 using System.Globalization;
 using UnityEngine;
 using Xunit;
@@ -56,30 +55,23 @@ public class LaunchTests
         Assert.Equal(1, Data.init.GetSound());
     }
 
-    static void Relaunch(string save, double minutesAway)
-    {
-        PlayerPrefs.SetString("DateTime", DateTime.Now.AddMinutes(-minutesAway).ToString());
-        Play.Boot(save);
-        Play.Do("wait 3");
-    }
-
     [Fact]
     public void Offline_earnings_pay_a_minute_rate_from_two_minutes_up_to_the_income_time()
     {
         string save = Play.NewSave();
         Play.Boot(save);
         Play.Do("wait 3", "quit");
-        Relaunch(save, 1.5);
+        Play.Relaunch(save, 1.5);
         Assert.False(Play.At("Canvas/OfflineMessageBox").activeSelf);
 
         var level = ReadLevel.init.Level[0];
-        Relaunch(save, 10);
+        Play.Relaunch(save, 10);
         Assert.Equal((9 * level.OfflineRevenue).ToString(), Play.Text("Canvas/OfflineMessageBox/PromptBox/Image/Coin"));
         Play.Do("click Canvas/OfflineMessageBox/PromptBox/Claim", "wait 2");
         Assert.Equal(9 * level.OfflineRevenue, Data.init.GetMoney());
         Assert.False(Play.At("Canvas/OfflineMessageBox").activeSelf);
 
-        Relaunch(save, 100000);
+        Play.Relaunch(save, 100000);
         Assert.Equal((level.IncomeTime * level.OfflineRevenue).ToString(), Play.Text("Canvas/OfflineMessageBox/PromptBox/Image/Coin"));
     }
 

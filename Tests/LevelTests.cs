@@ -10,20 +10,6 @@ public class LevelTests
 {
     const string Level = "Canvas/Level/", Settle = "Canvas/Level/Settlement/", Start = "click Canvas/Main/Start";
 
-    /// <summary>A save at this day owning these weapons (the launch equips the best of each line), relaunched on Main.</summary>
-    static void Save(int day, params int[] owned)
-    {
-        string save = Play.NewSave();
-        Play.Boot(save);
-        Play.Do("wait 3");
-        Data.init.SetCurrentLevel(day);
-        foreach (int id in owned) Data.init.WeaponUpgrade(id, 1, 0, 0, 0);
-        Play.Do("quit");
-        UnityEngine.Random.InitState(1);
-        Play.Boot(save);
-        Play.Do("wait 3");
-    }
-
     static string Throw(int x, int y) => $"drag 377 292 {x} {y} 0.3";
     static Zombie[] Zombies => AiGenerate.aiGenerate.zombie.Where(z => z).Select(z => z.GetComponent<Zombie>()).ToArray();
     static Weapon[] Thrown => GameObject.Find("WeaponOBJ").GetComponentsInChildren<Weapon>();
@@ -41,7 +27,7 @@ public class LevelTests
     [Fact]
     public void Begin_shows_the_day_fills_the_weapon_bar_selects_the_saved_weapon_runs_the_player_in_and_starts_the_timer()
     {
-        Save(12, 1006);
+        Play.Save(12, 1006);
         Data.init.SetCurrentWeapon(1);
         Play.Do(Start);
         Assert.True(Play.At("Canvas/Loading-Page").activeSelf);
@@ -72,7 +58,7 @@ public class LevelTests
     [Fact]
     public void Aiming_shows_the_dots_and_weapons_fly_by_their_locus_as_often_as_their_frequency_until_the_ammo_runs_out()
     {
-        Save(1, 1002, 1015);
+        Play.Save(1, 1002, 1015);
         Play.Do(Start, "wait 6");
         Play.Finger(377, 292, TouchPhase.Began);
         Play.Finger(250, 292, TouchPhase.Moved);
@@ -101,7 +87,7 @@ public class LevelTests
     [Fact]
     public void Hits_deal_upgraded_effect_times_part_times_combo_show_damage_and_combo_and_a_miss_clears_the_combo()
     {
-        Save(1);
+        Play.Save(1);
         Data.init.WeaponUpgrade(1001, 3, 0, 0, 0);
         Play.Do(Start, "wait 6", Throw(200, 302), "wait 1.3");
         var zombie = Zombies.Single();
@@ -126,7 +112,7 @@ public class LevelTests
     [Fact]
     public void A_shield_stops_and_bounces_a_needle_and_blows_up_a_rocket_without_harm()
     {
-        Save(8, 1006);
+        Play.Save(8, 1006);
         Play.Do(Start, "wait 6", Throw(200, 292), "wait 0.6", Throw(200, 292));
         Until(() => Zombies.Any(z => z.type == 2));
         var shielded = Zombies.Single(z => z.type == 2);
@@ -173,7 +159,7 @@ public class LevelTests
     [Fact]
     public void The_shooter_fires_a_shell_that_hurts_the_player()
     {
-        Save(11);
+        Play.Save(11);
         Play.Do(Start);
         Until(() => GameObject.Find("shell").GetComponentInChildren<Shell>());
         var shooter = Zombies.Single(z => z.type == 4);
@@ -265,7 +251,7 @@ public class LevelTests
     [Fact]
     public void Holding_empty_ground_retreats_scrolling_the_backgrounds_pushing_zombies_back_and_playing_houtui()
     {
-        Save(7);
+        Play.Save(7);
         Play.Do(Start, "wait 7");
         Assert.True(Player.init.houtui.activeSelf);
         var played = new System.Collections.Generic.List<string>();
@@ -288,7 +274,7 @@ public class LevelTests
     [Fact]
     public void Bomb_blast_hurts_all_zombies_in_range_and_shakes_the_camera_while_the_fog_drifts_and_the_mask_fades()
     {
-        Save(8, 1011);
+        Play.Save(8, 1011);
         Play.Do(Start);
         var mask = Play.At("Canvas/FadeMask").GetComponent<Image>();
         Assert.True(mask.color.a > 0.9f);
@@ -308,7 +294,7 @@ public class LevelTests
     [Fact]
     public void Gravitation_pulls_zombies_in_range_toward_it_for_its_cd_time()
     {
-        Save(8, 1013);
+        Play.Save(8, 1013);
         Play.Do(Start, "wait 6", "click " + Level + "Weapon/2", "wait 0.5", Throw(60, 250));
         Until(() => Zombies.Any(z => z.left || z.right), 2);
         Assert.Equal(new[] { -0.5f, 2.5f }, Zombies.Select(z => z.speed).OrderBy(s => s));

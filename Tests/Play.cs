@@ -23,6 +23,28 @@ static class Play
         GameStart.Boot(scene);
     }
 
+    /// <summary>A save at this day owning these weapons (the launch equips the best of each line), relaunched on Main.</summary>
+    public static void Save(int day, params int[] owned)
+    {
+        string save = NewSave();
+        Boot(save);
+        Do("wait 3");
+        Data.init.SetCurrentLevel(day);
+        foreach (int id in owned) Data.init.WeaponUpgrade(id, 1, 0, 0, 0);
+        Do("quit");
+        Random.InitState(1);
+        Boot(save);
+        Do("wait 3");
+    }
+
+    /// <summary>Relaunches the save as if the player left it that many minutes ago.</summary>
+    public static void Relaunch(string save, double minutesAway)
+    {
+        PlayerPrefs.SetString("DateTime", System.DateTime.Now.AddMinutes(-minutesAway).ToString());
+        Boot(save);
+        Do("wait 3");
+    }
+
     public static string Do(params string[] commands) => string.Join("\n", commands.Select(Commands.Run));
 
     public static GameObject At(string path)

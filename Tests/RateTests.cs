@@ -3,15 +3,10 @@ using Xunit;
 
 public class RateTests
 {
-    static void WinLevel(int level, int upgraded = 0)
+    static void WinLevel(int level, params int[] upgraded)
     {
-        string save = Play.NewSave();
-        Play.Boot(save);
-        Play.Do("wait 3", "quit");
-        PlayerPrefs.SetInt("CurrentLevel", level);
-        if (upgraded != 0) PlayerPrefs.SetString("UpgradeList", PlayerPrefs.GetString("UpgradeList").Replace(upgraded + ":false", upgraded + ":true:1:0:0:0"));
-        Play.Boot(save);
-        Play.Do("wait 3", "click Canvas/Main/Start", "wait 6");
+        Play.Save(level, upgraded);
+        Play.Do("click Canvas/Main/Start", "wait 6");
         UIManager.init.Success();
     }
 

@@ -102,9 +102,8 @@ public class ShopTests
         Assert.Contains(Play.Log, l => l.Contains("LogEvent FBAdsShowSuccess"));
 
         Play.Do("quit");
-        PlayerPrefs.SetString("DateTime", System.DateTime.Now.AddMinutes(-10).ToString());
-        Play.Boot(save);
-        Play.Do("wait 3", "click Canvas/OfflineMessageBox/PromptBox/Triple", "wait 1");
+        Play.Relaunch(save, 10);
+        Play.Do("click Canvas/OfflineMessageBox/PromptBox/Triple", "wait 1");
         Assert.Equal(reward + 3 * 9 * ReadLevel.init.Level[0].OfflineRevenue, Data.init.GetMoney());
         Assert.False(Play.At("Canvas/OfflineMessageBox").activeSelf);
     }
