@@ -70,19 +70,19 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
-            foreach (var rb in Live().Select(c => c.attachedRigidbody).Where(r => r != null).Distinct())
+            var live = Live().Select(c => (c, rb: c.attachedRigidbody)).ToList();
+            foreach (var rb in live.Select(l => l.rb).Where(Moving).Distinct())
             {
-                if (rb.bodyType == RigidbodyType2D.Static) continue;
                 if (rb.bodyType == RigidbodyType2D.Dynamic) rb.velocity += gravity * rb.gravityScale * dt;
                 rb.transform.position += (Vector3)(rb.velocity * dt);
             }
-            var live = Live().ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < live.Count; i++)
                 for (int j = i + 1; j < live.Count; j++)
                 {
-                    Collider2D a = live[i], b = live[j];
-                    if (!(a.isTrigger || b.isTrigger) || !Moving(a) && !Moving(b) || a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody) continue;
+                    var (a, ra) = live[i];
+                    var (b, rb) = live[j];
+                    if (!(a.isTrigger || b.isTrigger) || !Moving(ra) && !Moving(rb) || ra != null && ra == rb) continue;
                     var (amin, amax) = a.Bounds();
                     var (bmin, bmax) = b.Bounds();
                     if (amin.x > bmax.x || bmin.x > amax.x || amin.y > bmax.y || bmin.y > amax.y) continue;
@@ -94,7 +94,7 @@ namespace UnityEngine
             touching = now;
         }
 
-        static bool Moving(Collider2D c) { var rb = c.attachedRigidbody; return rb != null && rb.bodyType != RigidbodyType2D.Static; }
+        static bool Moving(Rigidbody2D rb) => rb != null && rb.bodyType != RigidbodyType2D.Static;
     }
 
     public class Collider : Behaviour { }
