@@ -11,7 +11,7 @@ using UnityEngine.UI;
 public static class Commands
 {
     const float Frame = 1f / 60;
-    const string Usage = "usage: click PATH | drag X1 Y1 X2 Y2 [SECONDS] | hold X Y SECONDS | wait SECONDS | screen | quit";
+    const string Usage = "usage: click PATH | drag X1 Y1 X2 Y2 [SECONDS] | hold X Y SECONDS | wait SECONDS | screen | background | foreground | quit";
 
     public static string Run(string line)
     {
@@ -27,6 +27,8 @@ public static class Commands
             case "hold" when nums && n.Length == 3: Hold(new Vector2(n[0], n[1]), n[2]); return "";
             case "wait" when nums && n.Length == 1: Engine.Run(n[0]); return "";
             case "screen": return Screen();
+            case "background": Engine.Pause(true); return "";
+            case "foreground": Engine.Pause(false); return "";
             case "quit": Engine.Quit(); return "";
         }
         return Usage;

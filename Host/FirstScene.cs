@@ -119,9 +119,9 @@ public static class FirstScene
         Anim(B.Btn(main, "Weapons"), new[] { shopPanel }, new[] { main }, early: () => ui.InitShop(ReadProp.init.Prop.Count));
 
         var purchase = B.Btn(main, "Purchase");
-        var list = P("PurchaseList", T(purchase));
+        var list = P("PurchaseList", T(purchase), false);
         P("Content", P("Viewport", list));
-        Anim(purchase, new[] { list });
+        Anim(purchase, new[] { list }, early: ui.RefreshPurchase);
         Anim(B.Btn(list, "Close"), close: new[] { list });
 
         // Main/Shop: the weapon upgrade panel with its three tabs

@@ -15,7 +15,8 @@ public class LaunchTests
         Assert.Contains("Canvas/Main/Start/tip: <b>Day</b>", screen);
         Assert.Contains("Canvas/Main/Start/number: <b>1</b>", screen);
         Assert.Contains("Power:", screen);
-        Assert.Contains("Price: $0.99", screen);
+        Assert.Equal("$0.99", Play.Text("Canvas/Main/Purchase/PurchaseList/Viewport/Content/Purchase(Clone)/Action/Price"));
+        Assert.DoesNotContain("PurchaseList", screen);
         Assert.Equal("Offline Earnings", Play.Text("Canvas/OfflineMessageBox/PromptBox/Title"));
         Assert.True(AudioHolder.init.musicManager[1].isPlaying);
         Assert.Equal(3, ReadRecharge.init.Recharge.Count);
@@ -73,6 +74,26 @@ public class LaunchTests
 
         Play.Relaunch(save, 100000);
         Assert.Equal((level.IncomeTime * level.OfflineRevenue).ToString(), Play.Text("Canvas/OfflineMessageBox/PromptBox/Image/Coin"));
+    }
+
+    [Fact]
+    public void Coming_back_from_the_background_pays_offline_earnings_on_the_menu_and_pauses_a_level()
+    {
+        Play.Boot();
+        Play.Do("wait 3", "background");
+        Data.init.SetDateTime(System.DateTime.Now.AddSeconds(-125));
+        Play.Do("foreground");
+        Assert.Equal("2", Play.Text("Canvas/OfflineMessageBox/PromptBox/Image/Coin"));
+        Play.Do("click Canvas/OfflineMessageBox/PromptBox/Claim", "wait 2");
+        Assert.Equal("2", Play.Text("Canvas/Main/CoinBar/CoinBar/Text"));
+
+        Play.Do("click Canvas/Main/Start", "wait 6", "background", "foreground");
+        Assert.True(Play.At("Canvas/Level/PausePage").activeSelf);
+        string timer = Play.Text("Canvas/Level/Timer");
+        Play.Do("wait 2");
+        Assert.Equal(timer, Play.Text("Canvas/Level/Timer"));
+        Play.Do("click Canvas/Level/PausePage/Continue", "wait 2");
+        Assert.NotEqual(timer, Play.Text("Canvas/Level/Timer"));
     }
 
     [Fact]

@@ -174,7 +174,8 @@ public class LevelTests
     public void Victory_pays_the_reward_saves_the_next_day_logs_the_level_and_next_level_starts_it()
     {
         Play.Boot();
-        Play.Do("wait 3", Start, "wait 6", Throw(200, 292), "wait 5", Throw(200, 292), "wait 1.5", Throw(200, 292), "wait 8");
+        Play.Do("wait 3");
+        Play.Do(Play.WinDayOne);
         Assert.True(Play.At(Settle + "PromptBox/Victory").activeSelf);
         Assert.False(Play.At(Settle + "PromptBox/Fail").activeSelf);
         Assert.Equal("50", Play.Text(Settle + "PromptBox/Victory/Reward/Coin"));

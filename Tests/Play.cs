@@ -45,6 +45,10 @@ static class Play
         Do("wait 3");
     }
 
+    /// <summary>From Main on day 1: start the level and throw the needle three times; the settlement shows Victory.</summary>
+    public static readonly string[] WinDayOne = { "click Canvas/Main/Start", "wait 6", "drag 377 292 200 292 0.3", "wait 5",
+        "drag 377 292 200 292 0.3", "wait 1.5", "drag 377 292 200 292 0.3", "wait 8" };
+
     public static string Do(params string[] commands) => string.Join("\n", commands.Select(Commands.Run));
 
     public static GameObject At(string path)

@@ -36,6 +36,14 @@ public class ShopTests
         Assert.True(Data.init.GetIsUpgrade(1006));
         Assert.Equal("1006", Data.init.GetEquipList(1)[1]);
         Assert.Equal("Heavy Rocket", Play.Text("Canvas/Main/Shop/Body_2/Down/Name"));
+
+        const string body2 = "click Canvas/Main/Shop/Body_2";
+        Data.init.SetCurrentLevel(10);
+        Data.init.AddMoney(1000);
+        Play.Do("click Canvas/Main/Shop/PropButton_1", "click Canvas/Main/Shop/PropButton_2", body2 + "/Up/UpLevel_bt", body2 + "/Up/UpLevel_bt",
+            body2 + "/Down/Unlock_bt");
+        Assert.Equal(3f, Data.init.GetUpgradeInfo(1007)[0]);
+        Assert.Equal("Lv.<color=#FBBE5E>3</color>", Play.Text("Canvas/Main/Shop/Body_2/Up/Level"));
     }
 
     [Fact]
@@ -70,21 +78,27 @@ public class ShopTests
     }
 
     [Fact]
-    public void Buying_coins_pays_only_when_the_store_answers_paid()
+    public void Buying_coins_pays_the_current_day_gold_only_when_the_store_answers_paid()
     {
-        const string buy = "click Canvas/Main/Purchase/PurchaseList/Viewport/Content/Purchase(Clone)/Action";
+        const string list = "Canvas/Main/Purchase/PurchaseList", buy = "click " + list + "/Viewport/Content/Purchase(Clone)/Action";
         Play.Boot();
-        Play.Do("wait 3", "click Canvas/Main/Purchase", "wait 0.5", buy, "wait 1");
+        Play.Do("wait 3");
+        Assert.False(Play.At(list).activeSelf);
+        Play.Do("click Canvas/Main/Purchase", "wait 0.5", buy, "wait 1");
         Assert.Equal(0, Data.init.GetMoney());
         Assert.False(Play.At("Canvas/ADLoading").activeSelf);
         Assert.Contains("[SDK] BuyProductID 1 -> -1", Play.Log);
+
+        Play.Do(Play.WinDayOne);
+        Play.Do("click Canvas/Level/Settlement/Home_Settlement", "wait 1", "click Canvas/Main/Purchase", "wait 0.5");
+        Assert.Equal("550", Play.Text(list + "/Viewport/Content/Purchase(Clone)/Bg/Info/Harm/Num"));
         try
         {
             SDKFuc.instance.purchaseCode = 1;
             Play.Do(buy, "wait 1");
         }
         finally { SDKFuc.instance.purchaseCode = -1; }
-        Assert.Equal(ReadLevel.init.Level[0].RechargeGold[0], Data.init.GetMoney());
+        Assert.Equal(50 + ReadLevel.init.Level[1].RechargeGold[0], Data.init.GetMoney());
         Assert.Equal("Purchase successful!", Play.Text("Canvas/Tips"));
     }
 

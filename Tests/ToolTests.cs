@@ -38,7 +38,7 @@ public class ToolTests
         Assert.Equal(ReadProp.init.Prop.Count, UIManager.init.shopWeapon.Length);
         Assert.False(Play.At("Canvas/Shop").activeSelf);
         Play.Do("wait 0.5");
-        Assert.Equal(1f, Play.At("Canvas/Shop/Back").transform.localScale.x);
+        Assert.Equal(1f, Play.At("Canvas/Main/Weapons").transform.localScale.x);
         Assert.True(Play.At("Canvas/Shop").activeSelf);
         Assert.False(Play.At("Canvas/Main").activeSelf);
     }

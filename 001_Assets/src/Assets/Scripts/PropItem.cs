@@ -290,6 +290,7 @@ public class PropItem : MonoBehaviour
             if (is_fristProp)
             {
                 Reduction();
+                is_fristProp = false;
                 Data.init.WeaponUpgrade(Next_prop[0].ID, 1, 0.0f, 0.0f, 0.0f);
             }
             else
