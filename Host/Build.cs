@@ -60,7 +60,7 @@ public static class Build
         return a;
     }
 
-    public static SkeletonDataAsset Skeleton(float duration = 1f) => new SkeletonDataAsset(duration);
+    public static SkeletonDataAsset Skeleton() => new SkeletonDataAsset();
 
     public static SkeletonGraphic Graphic(Transform parent, string name, SkeletonDataAsset data = null)
     {

@@ -143,13 +143,10 @@ namespace Spine.Unity
     {
         public SkeletonDataAsset skeletonDataAsset;
         public float timeScale = 1;
-        public string startingAnimation;
-        public bool startingLoop;
         [NonSerialized] AnimationState animationState;
 
         public AnimationState AnimationState => animationState ??= new AnimationState(skeletonDataAsset);
 
-        void Awake() { if (!string.IsNullOrEmpty(startingAnimation)) AnimationState.SetAnimation(0, startingAnimation, startingLoop); }
         void Update() => AnimationState.Update(Time.deltaTime * timeScale);
     }
 }

@@ -39,7 +39,6 @@ namespace UnityEngine
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         public Material(string name) { this.name = name; }
         public void SetFloat(string property, float value) => floats[property] = value;
-        public float GetFloat(string property) => floats.TryGetValue(property, out var v) ? v : 0;
     }
 
     public class AudioClip : Object
@@ -83,7 +82,6 @@ namespace UnityEngine
 
         public void AddClipEvent(string state, float time, string function) => clipEvents.Add((state, time, function));
         public void Play(string stateName, int layer = 0, float normalizedTime = 0) => layers[Math.Max(layer, 0)] = (stateName, 0);
-        public bool IsPlaying(string stateName) => layers.Values.Any(l => l.state == stateName);
         public void SetBool(string name, bool value) => bools[name] = value;
         public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
 

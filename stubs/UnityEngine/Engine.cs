@@ -423,8 +423,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1 : 0;
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     public static class Time
@@ -451,7 +449,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Engine.LogSink?.Invoke(message?.ToString() ?? "Null");
-        public static void LogWarning(object message) => Log("[Warning] " + message);
         public static void LogError(object message) => Log("[Error] " + message);
         public static void LogException(Exception e) => Log("[Exception] " + e);
     }

@@ -14,8 +14,6 @@ namespace UnityEngine
         [NonSerialized] string objName;
         public virtual string name { get => objName; set => objName = value; }
 
-        public int GetInstanceID() => RuntimeHelpers.GetHashCode(this);
-
         public static bool operator ==(Object a, Object b)
         {
             bool an = a is null || a.destroyed, bn = b is null || b.destroyed;
@@ -87,7 +85,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
-        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
@@ -120,7 +117,6 @@ namespace UnityEngine
             return Engine.Lookup(Engine.byName, name);
         }
         public static GameObject FindWithTag(string tag) => Engine.Lookup(Engine.byTag, tag);
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
     }
 
     public class Component : Object
@@ -133,7 +129,6 @@ namespace UnityEngine
         public bool CompareTag(string t) => go.CompareTag(t);
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
@@ -148,7 +143,6 @@ namespace UnityEngine
             get => isEnabled;
             set { if (isEnabled == value) return; isEnabled = value; Engine.EnabledChanged(this); }
         }
-        public bool isActiveAndEnabled => isEnabled && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -162,11 +156,8 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, value == null ? null : new[] { value }), methodName);
         }
         public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.method == methodName);
-        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.stack.Contains(routine));
-        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
         public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
         public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Time.time + time });
-        public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == this);
         public static void print(object message) => Debug.Log(message);
     }
 
@@ -179,7 +170,6 @@ namespace UnityEngine
         internal Vector3 ls = Vector3.one;
 
         public Vector3 localPosition { get => lp; set => lp = value; }
-        public Quaternion localRotation { get => lr; set => lr = value; }
         public Vector3 localScale { get => ls; set => ls = value; }
         public Vector3 lossyScale => parentTf is null ? ls : Vector3.Scale(parentTf.lossyScale, ls);
         public Vector3 position
@@ -192,7 +182,6 @@ namespace UnityEngine
             get => parentTf is null ? lr : parentTf.rotation * lr;
             set => lr = parentTf is null ? value : Quaternion.Inverse(parentTf.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value.x, value.y, value.z); }
         public Vector3 right => rotation * Vector3.right;
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -205,7 +194,6 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
-        public Transform root => parentTf is null ? this : parentTf.root;
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)

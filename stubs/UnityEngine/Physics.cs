@@ -10,13 +10,12 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
         internal virtual Vector2 Size => Vector2.zero;
 
         internal (Vector2 min, Vector2 max) Bounds()
         {
-            Vector3 s = transform.lossyScale, c = transform.TransformPoint(offset);
+            Vector3 s = transform.lossyScale, c = transform.position;
             Vector2 half = new Vector2(Mathf.Abs(Size.x * s.x), Mathf.Abs(Size.y * s.y)) / 2;
             return ((Vector2)c - half, (Vector2)c + half);
         }

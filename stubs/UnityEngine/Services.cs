@@ -44,7 +44,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => values.ContainsKey(key);
         public static void DeleteAll() { values.Clear(); Save(); }
-        public static void DeleteKey(string key) { values.Remove(key); Save(); }
         public static int GetInt(string key, int defaultValue = 0) => Get(key, 'i') is string s ? int.Parse(s) : defaultValue;
         public static void SetInt(string key, int value) => Set(key, "i:" + value);
         public static float GetFloat(string key, float defaultValue = 0) => Get(key, 'f') is string s ? float.Parse(s, CultureInfo.InvariantCulture) : defaultValue;
@@ -81,8 +80,7 @@ namespace UnityEngine
     public static class Application
     {
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static string streamingAssetsPath = Environment.GetEnvironmentVariable("GAME_STREAMING_ASSETS")
-            ?? Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+        public static string streamingAssetsPath = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
 
         public static SystemLanguage systemLanguage
         {
@@ -99,9 +97,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; private set; } = 1920;
-        public static int height { get; private set; } = 1080;
-        public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
+        public static int width { get; } = 1920;
+        public static int height { get; } = 1080;
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -111,9 +108,7 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public static class Input
