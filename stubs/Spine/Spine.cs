@@ -104,18 +104,17 @@ namespace Spine.Unity
     /// <summary>Placeholder skeleton data: durations and events per animation name (every name exists).</summary>
     public class SkeletonDataAsset : UnityEngine.Object
     {
-        readonly float defaultDuration;
+        const float DefaultDuration = 1f;
         readonly Dictionary<string, float> durations = new Dictionary<string, float>();
         readonly List<(string animation, Event e)> events = new List<(string, Event)>();
 
-        public SkeletonDataAsset(float defaultDuration = 1f) { this.defaultDuration = defaultDuration; }
         public SkeletonDataAsset Duration(string animation, float seconds) { durations[animation] = seconds; return this; }
         public SkeletonDataAsset Event(string animation, float time, string eventName, string eventString)
         {
             events.Add((animation, new Event(time, new EventData(eventName), eventString)));
             return this;
         }
-        internal float DurationOf(string animation) => durations.TryGetValue(animation, out var d) ? d : defaultDuration;
+        internal float DurationOf(string animation) => durations.TryGetValue(animation, out var d) ? d : DefaultDuration;
         internal IEnumerable<Event> EventsOf(string animation) => events.Where(e => e.animation == animation).Select(e => e.e).ToList();
     }
 
