@@ -44,6 +44,13 @@ public class ShopTests
             body2 + "/Down/Unlock_bt");
         Assert.Equal(3f, Data.init.GetUpgradeInfo(1007)[0]);
         Assert.Equal("Lv.<color=#FBBE5E>3</color>", Play.Text("Canvas/Main/Shop/Body_2/Up/Level"));
+
+        Data.init.SetCurrentLevel(25);
+        Data.init.AddMoney(6400);
+        Play.Do("click Canvas/Main/Shop/PropButton_1");
+        for (int i = 0; i < 3; i++) Play.Do("click " + Body1 + "/Down/Unlock_bt");
+        Assert.Equal("1005", Data.init.GetEquipList(0)[1]);
+        Assert.False(Play.At(Body1 + "/Down").activeSelf);
     }
 
     [Fact]
@@ -71,6 +78,8 @@ public class ShopTests
         Play.Do("click Canvas/Shop/EquippedWeapon/Equip2/X", "wait 0.5");
         Assert.Equal("0", Data.init.GetEquipList(1)[1]);
         Assert.True(Play.At(Items + "1002/Bg/EquipButton").GetComponent<Button>().interactable);
+        Play.Do("click Canvas/Shop/EquippedWeapon/Equip3/X", "wait 0.5");
+        Assert.Equal("false", Data.init.GetEquipList(0)[0]);
 
         Data.init.SetMoney(10);
         Play.Do("click " + Items + "1002/Action");

@@ -196,7 +196,7 @@ public class Data : MonoBehaviour
         if (levelList.Length < levelID.Length)
         {
             string SaveValue = PlayerPrefs.GetString("LevelList");
-            for (int i = levelList.Length - 1; i < levelID.Length; i++)
+            for (int i = levelList.Length; i < levelID.Length; i++)
             {
                 SaveValue += "," + levelID[i] + ":false:0";
             }
@@ -238,7 +238,7 @@ public class Data : MonoBehaviour
             {
                 if (levelList[i].Contains("false"))
                 {
-                    levelList[i] = levelList[i].Replace("false", "true:" + v1);
+                    levelList[i] = id.ToString() + ":true:" + v1;
                 }
                 else
                 {
@@ -371,7 +371,6 @@ public class Data : MonoBehaviour
                 SaveValue += "," + i + ":false:0";
             }
             PlayerPrefs.SetString("EquipList", SaveValue);
-            return count;
         }
 
         foreach (string data in PlayerPrefs.GetString("EquipList").Split(",".ToCharArray()))
@@ -428,13 +427,13 @@ public class Data : MonoBehaviour
         string SaveValues = "";
         for (int i = 0; i < equipList.Length; i++)
         {
-            if (equipList[i].Contains("ture"))
+            if (equipList[i].Contains("true"))
             {
-                equipList[i] = equipList[i].Replace("ture", stats.ToString());
+                equipList[i] = equipList[i].Replace("true", stats.ToString().ToLower());
             }
             else if (equipList[i].Contains("false"))
             {
-                equipList[i] = equipList[i].Replace("false", stats.ToString());
+                equipList[i] = equipList[i].Replace("false", stats.ToString().ToLower());
             }
             if (i != 0)
             {
@@ -467,7 +466,7 @@ public class Data : MonoBehaviour
         if (garageList.Length < id.Length)
         {
             string SaveValue = PlayerPrefs.GetString("GarageList");
-            for (int i = garageList.Length - 1; i < id.Length; i++)
+            for (int i = garageList.Length; i < id.Length; i++)
             {
                 SaveValue += "," + id[i] + ":false";
             }
@@ -536,7 +535,7 @@ public class Data : MonoBehaviour
         if (upgradeList.Length < id.Length)
         {
             string SaveValue = PlayerPrefs.GetString("UpgradeList");
-            for (int i = upgradeList.Length - 1; i < id.Length; i++)
+            for (int i = upgradeList.Length; i < id.Length; i++)
             {
                 SaveValue += "," + id[i] + ":false";
             }
@@ -609,7 +608,7 @@ public class Data : MonoBehaviour
             {
                 if (upgradeList[i].Contains("false"))
                 {
-                    upgradeList[i] = upgradeList[i].Replace("false", "true" + ":" + v1 + ":" + v2 + ":" + v3 + ":" + v4);
+                    upgradeList[i] = id.ToString() + ":true" + ":" + v1 + ":" + v2 + ":" + v3 + ":" + v4;
                 }
                 else
                 {

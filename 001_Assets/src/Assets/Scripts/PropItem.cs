@@ -196,10 +196,10 @@ public class PropItem : MonoBehaviour
             if (ReadProp.init.Prop[i].Type == Prop[Prop.Count-1].Type && ReadProp.init.Prop[i].Order > Prop[Prop.Count-1].Order)
             {
                 Next_prop.Add(ReadProp.init.Prop[i]);
-                InitLockData(Next_prop);
                 break;
             }
        }
+        InitLockData(Next_prop);
     }
     /// <summary>
     /// 初始化右侧界面
@@ -207,6 +207,7 @@ public class PropItem : MonoBehaviour
     /// <param name="Next_prop_in">下一武器的数据</param>
     public void InitLockData(List<Prop_struct> Next_prop_in)
     {
+        is_unlock = false;
         if (Next_prop_in.Count > 0)
         {
             next_prop_image.sprite = Resources.Load<Sprite>(Next_prop_in[0].Icon);

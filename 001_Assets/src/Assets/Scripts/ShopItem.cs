@@ -149,7 +149,7 @@ public class ShopItem : MonoBehaviour
     {
         while (transform.Find("Bg").Find("ItemImage").Find("Image").transform.localScale.x > 0.7f)
         {
-            Vector2 t =transform.Find("Bg").Find("ItemImage").Find("Image").transform.localScale;
+            Vector3 t =transform.Find("Bg").Find("ItemImage").Find("Image").transform.localScale;
             t.x -= 0.02f;
             t.y -= 0.02f;
             transform.Find("Bg").Find("ItemImage").Find("Image").transform.localScale = t;
@@ -157,7 +157,7 @@ public class ShopItem : MonoBehaviour
         }
         while (transform.Find("Bg").Find("ItemImage").Find("Image").transform.localScale.x < 1.0f)
         {
-            Vector2 t = transform.Find("Bg").Find("ItemImage").Find("Image").transform.localScale;
+            Vector3 t = transform.Find("Bg").Find("ItemImage").Find("Image").transform.localScale;
             t.x += 0.02f;
             t.y += 0.02f;
             transform.Find("Bg").Find("ItemImage").Find("Image").transform.localScale = t;
