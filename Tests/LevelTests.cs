@@ -72,6 +72,15 @@ public class LevelTests
         Assert.All(Thrown, w => Assert.Equal(-1.6f, w.transform.position.y, 1));
         Assert.All(Thrown, w => Assert.True(w.transform.position.x > -4.5f));
 
+        Play.Do("wait 0.6");
+        Play.Finger(377, 292, TouchPhase.Began);
+        Play.Finger(200, 292, TouchPhase.Moved);
+        var second = new Touch { fingerId = 1, position = new Vector2(1500, 800), phase = TouchPhase.Began };
+        Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(200, 292), phase = TouchPhase.Ended }, second);
+        Engine.Step(1f / 60);
+        Input.SetTouches();
+        Assert.Equal("touzhi", Player.init.skeletonAnimation.AnimationName);
+
         Play.Do("click " + Level + "Weapon/2", "wait 0.5", Throw(200, 292), "wait 0.4");
         Assert.True(Thrown.Single(w => w.name == "Boom1015(Clone)").transform.position.y < -1.8f);
         Assert.Equal("x 3", Play.Text(Level + "ItemIcon/Text"));
@@ -290,6 +299,9 @@ public class LevelTests
         Assert.Equal(2, Zombies.Count(z => z.currenthp < 40));
         Play.Do("wait 0.5");
         Assert.Equal(0, Camera.main.transform.position.x);
+        Assert.Equal(1, Player.init.combo);
+        Play.Do("wait 0.3", Throw(40, 240), "wait 1");
+        Assert.Equal(0, Player.init.combo);
     }
 
     [Fact]

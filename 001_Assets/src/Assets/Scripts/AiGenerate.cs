@@ -87,11 +87,14 @@ public class AiGenerate : MonoBehaviour
             UIManager.init.isPlay = false;                                  //å¼ºå¶ç»æå³å¶æ§ ææ¾è¦è®¾ç½®ç­åºæ¶é´é´éçä¸ä¸ªçº¿ç¨ æ ¹æ®åºä¸è¥¿
             UIManager.init.isControl = false;
             Player.init.ChangeAnimator(1, false, "shibai");
-            Player.init.skeletonAnimation.state.Complete += delegate (Spine.TrackEntry trackEntry)
+            Spine.AnimationState.TrackEntryDelegate fail = null;
+            fail = delegate (Spine.TrackEntry trackEntry)
             {
+                Player.init.skeletonAnimation.state.Complete -= fail;
                 Player.init.Fail();           //å¾ä¸å¯¹ å¤±è´¥çæ¶åä¿®æ¹çå¾ä¸å¯¹åæ°
                 UIManager.init.Fail(0);
             };
+            Player.init.skeletonAnimation.state.Complete += fail;
         }
 
         if (!isMoving) //ç¡®å®æ¯å¦è¿å¥é¢ä¼ç§»å¨ 
@@ -239,11 +242,14 @@ public class AiGenerate : MonoBehaviour
             UIManager.init.isPlay = false;                                  //å¼ºå¶ç»æå³å¶æ§ ææ¾è¦è®¾ç½®ç­åºæ¶é´é´éçä¸ä¸ªçº¿ç¨ æ ¹æ®åºä¸è¥¿
             UIManager.init.isControl = false;
             Player.init.ChangeAnimator(1, false, "shibai");
-            Player.init.skeletonAnimation.state.Complete += delegate (Spine.TrackEntry trackEntry)
+            Spine.AnimationState.TrackEntryDelegate fail = null;
+            fail = delegate (Spine.TrackEntry trackEntry)
             {
+                Player.init.skeletonAnimation.state.Complete -= fail;
                 Player.init.Fail();           //å¾ä¸å¯¹ å¤±è´¥çæ¶åä¿®æ¹çå¾ä¸å¯¹åæ°
                 UIManager.init.Fail(0);
             };
+            Player.init.skeletonAnimation.state.Complete += fail;
         }
     }
 }

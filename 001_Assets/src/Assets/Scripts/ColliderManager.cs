@@ -54,6 +54,7 @@ public class ColliderManager
             if (boxZombieMap.ContainsKey(boxes[i]))
                 boxZombieMap.Remove(boxes[i]);
         }
+        zombieboxMap.Remove(zombie);
     }
 
     /// <summary>

@@ -67,7 +67,7 @@ public class ParabolaRay : MonoBehaviour
     void Update()
     {
         first = rayPointCenter.position;
-        if (Application.platform == RuntimePlatform.IPhonePlayer)
+        if (Application.platform == RuntimePlatform.IPhonePlayer || Input.touchCount > 0)
         {
             if (Input.touchCount > 0)
             {
@@ -222,7 +222,7 @@ public class ParabolaRay : MonoBehaviour
             {
                 if (isTarget)
                 {
-                    Touch touch = Input.touches[1];
+                    Touch touch = Input.touches[0];
                     if (AiGenerate.aiGenerate.isMoving == true)
                     {
                         AiGenerate.aiGenerate.isMoving = false;

@@ -34,6 +34,7 @@ public class Bomb : MonoBehaviour
 			damPos = Vector3.zero;
 		}
 		hit = false;
+		combo = 0;
 		weak_hit = false;
 
 		atkRange = ReadProp.init.Prop[UIManager.init.currentWeapon].AtkRange;
