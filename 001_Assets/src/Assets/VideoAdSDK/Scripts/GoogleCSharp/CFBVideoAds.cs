@@ -16,12 +16,12 @@ public class CFBVideoAds : VideoAdslib.IFBVideoAds
 
         // Create the rewarded video unit with a placement ID (generate your own on the Facebook app settings).
         // Use different ID for each ad placement in your game.
-        rewardedVideoAd = new AudienceNetwork.RewardedVideoAd(Adsid);
+        didClose = false;
         AudienceNetwork.RewardData Data = new AudienceNetwork.RewardData();
         Data.UserId = "USER_ID";
         Data.Currency = "REWARD_ID";
 
-        new AudienceNetwork.RewardedVideoAd(Adsid, Data);
+        rewardedVideoAd = new AudienceNetwork.RewardedVideoAd(Adsid, Data);
         // Set delegates to get notified on changes or when the user interacts with the ad.
         rewardedVideoAd.Register(this.gameObject);
         rewardedVideoAd.RewardedVideoAdDidLoad = delegate ()
