@@ -104,7 +104,7 @@ public class LevelTests
         Assert.InRange(Damage(), 27, 29);
         Play.Do("wait 0.7");
         Assert.InRange(Play.At("HUD/HealthBar(Clone)/Fill").GetComponent<Image>().fillAmount, 0.27f, 0.301f);
-        Assert.Equal("Needle1001_0", zombie.GetComponentInChildren<Weapon>().GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal("Needle1001_2", zombie.GetComponentInChildren<Weapon>().GetComponent<SpriteRenderer>().sprite.name);
         Assert.False(Play.At(Level + "Hits").activeSelf);
 
         Play.Do(Throw(200, 292), "wait 1");

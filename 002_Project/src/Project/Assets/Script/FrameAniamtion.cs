@@ -135,7 +135,7 @@ public class FrameAniamtion : MonoBehaviour
                 }
                 if (loop != true)
                 {
-                    StopCoroutine("ChangeBG");
+                    yield break;
                 }
             }
         }
@@ -157,7 +157,7 @@ public class FrameAniamtion : MonoBehaviour
                 }
                 if (loop != true)
                 {
-                    StopCoroutine("ChangeBG");
+                    yield break;
                 }
             }
         }
