@@ -142,6 +142,7 @@ namespace UnityTool
             tempVec.y = 0;
             k = transform.position.y / tempVec.magnitude;
             bool _end = false;
+            prevPoint = transform.position;//每帧射线从起始点开始
             for (int i = 0; i < density; i++)
             {
                 var currentPoint = GetPosition(i * space);
