@@ -56,7 +56,7 @@ public class FrameAniamtion : MonoBehaviour
         {
             if (clockwise == true)
             {
-                if (i == 0)
+                if (i < 0)
                 {
                     if (loop != true)
                     {
