@@ -174,6 +174,13 @@ public class LevelTests
         var shooter = Zombies.Single(z => z.type == 4);
         Assert.Equal("Zombie2004(Clone)", shooter.name);
         Assert.InRange(shooter.transform.position.x, -5.4f, -5.4f + 11.5f);
+        Play.Finger(960, 800, TouchPhase.Began);
+        Play.Finger(960, 800, TouchPhase.Stationary);
+        var idle = shooter.skeletonAnimation.state.GetCurrent(0);
+        Play.Finger(960, 800, TouchPhase.Stationary);
+        Assert.Same(idle, shooter.skeletonAnimation.state.GetCurrent(0));
+        Play.Finger(960, 800, TouchPhase.Ended);
+        Input.SetTouches();
         Until(() => Player.init.playerHealth < 100, 5);
         Assert.Equal(92, Player.init.playerHealth);
         Assert.Null(GameObject.Find("shell").GetComponentInChildren<Shell>());

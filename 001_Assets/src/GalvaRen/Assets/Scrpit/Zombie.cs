@@ -162,8 +162,11 @@ public class Zombie : MonoBehaviour
         //攻击状态
         if (distance <= range && UIManager.init.isPlay && currenthp > 0)
         {
+            if (!stopmove)
+            {
+                iswalk = true;
+            }
             stopmove = true;
-            iswalk = true;
             //攻击
             if (timer >= atkCd && !isAttack && UIManager.init.isPlay)
             {
