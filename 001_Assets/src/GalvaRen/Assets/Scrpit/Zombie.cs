@@ -343,12 +343,14 @@ public class Zombie : MonoBehaviour
             Player.init.ChangeAnimator(1, false, "yubeishouji");
             ChangeAnimator(1, false, "GJ");
             StartCoroutine("Siwang");
-            skeletonAnimation.state.Complete += delegate (Spine.TrackEntry trackEntry)
+            Spine.AnimationState.TrackEntryDelegate complete = null;
+            complete = delegate (Spine.TrackEntry trackEntry)
             {
                 if (UIManager.init.isPlay)
                 {
                     if (skeletonAnimation.AnimationName == "GJ")
                     {
+                        skeletonAnimation.state.Complete -= complete;
                         timer = 0;
                         ChangeAnimator(1, true, "DJ");
                         isAttack = false;
@@ -357,6 +359,7 @@ public class Zombie : MonoBehaviour
                     }
                 }
             };
+            skeletonAnimation.state.Complete += complete;
 
         }
         else if (type == 5 && currenthp > 0)
