@@ -84,6 +84,11 @@ public class ShopTests
         Data.init.SetMoney(10);
         Play.Do("click " + Items + "1002/Action");
         Assert.Equal("Not enough money - Still need 36", Play.Text("Canvas/Tips"));
+
+        Data.init.SetMoney(10030);
+        UIManager.init.RefreshMoney();
+        Play.Do("wait 2", "click " + Items + "1002/Action", "wait 2");
+        Assert.Equal(Data.init.GetMoney().ToString(), Play.Text("Canvas/Main/CoinBar/CoinBar/Text"));
     }
 
     [Fact]

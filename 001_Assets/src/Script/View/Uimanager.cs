@@ -741,8 +741,9 @@ public class UIManager : MonoBehaviour
         {
             unit = "M";
         }
+        int scale = unit == "K" ? 1000 : unit == "M" ? 1000000 : 1;
         int textMoney = int.Parse(transform.Find("Main").Find("CoinBar").Find("CoinBar").Find("Text").GetComponent<Text>().text.Replace("K", "").Replace("M", ""));
-        int currentMoney = int.Parse(Convert(Data.init.GetMoney()).Replace("K", "").Replace("M", ""));
+        int currentMoney = Data.init.GetMoney() / scale;
         int a = textMoney - currentMoney;
         int x = a / 100;
         if (a < 100 && a > 0 && x == 0)
@@ -757,10 +758,10 @@ public class UIManager : MonoBehaviour
         {
             while (textMoney > currentMoney)
             {
-                transform.Find("Main").Find("CoinBar").Find("CoinBar").Find("Text").GetComponent<Text>().text = (Convert(textMoney - x)) + unit;
-                transform.Find("Level").Find("CoinBar").Find("Text").GetComponent<Text>().text = (Convert(textMoney - x)) + unit;
+                transform.Find("Main").Find("CoinBar").Find("CoinBar").Find("Text").GetComponent<Text>().text = (textMoney - x) + unit;
+                transform.Find("Level").Find("CoinBar").Find("Text").GetComponent<Text>().text = (textMoney - x) + unit;
                 textMoney = int.Parse(transform.Find("Main").Find("CoinBar").Find("CoinBar").Find("Text").GetComponent<Text>().text.Replace("K", "").Replace("M", ""));
-                currentMoney = int.Parse(Convert(Data.init.GetMoney()).Replace("K", "").Replace("M", ""));
+                currentMoney = Data.init.GetMoney() / scale;
                 yield return new WaitForSeconds(0.01f);
             }
         }
@@ -768,10 +769,10 @@ public class UIManager : MonoBehaviour
         {
             while (textMoney < currentMoney)
             {
-                transform.Find("Main").Find("CoinBar").Find("CoinBar").Find("Text").GetComponent<Text>().text = (Convert(textMoney - x)) + unit;
-                transform.Find("Level").Find("CoinBar").Find("Text").GetComponent<Text>().text = (Convert(textMoney - x)) + unit;
+                transform.Find("Main").Find("CoinBar").Find("CoinBar").Find("Text").GetComponent<Text>().text = (textMoney - x) + unit;
+                transform.Find("Level").Find("CoinBar").Find("Text").GetComponent<Text>().text = (textMoney - x) + unit;
                 textMoney = int.Parse(transform.Find("Main").Find("CoinBar").Find("CoinBar").Find("Text").GetComponent<Text>().text.Replace("K", "").Replace("M", ""));
-                currentMoney = int.Parse(Convert(Data.init.GetMoney()).Replace("K", "").Replace("M", ""));
+                currentMoney = Data.init.GetMoney() / scale;
                 yield return new WaitForSeconds(0.01f);
             }
         }
