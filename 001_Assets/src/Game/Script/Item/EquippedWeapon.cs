@@ -32,7 +32,7 @@ public class EquippedWeapon : MonoBehaviour
     public void OnEnable()
     {
         if (prop_2 == null) return;
-        if (!prop_2.activeSelf && !prop_2.activeSelf) { prop_1.SetActive(false); }
+        if (!prop_2.activeSelf && !prop_3.activeSelf) { prop_1.SetActive(false); }
     }
     /// <summary>
     /// 将所装备的武器移除
