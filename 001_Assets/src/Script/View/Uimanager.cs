@@ -309,7 +309,7 @@ public class UIManager : MonoBehaviour
             }
             else 
             {
-                shopWeapon[i].transform.Find("Bg").Find("Info").Find("Range").gameObject.SetActive(false);
+                shopWeapon[i].transform.Find("Bg").Find("Info").Find("Range").gameObject.SetActive(true);
             }
             if (ReadProp.init.Prop[i].NumLimit[0].OpenLv != 0)
             {
