@@ -918,7 +918,7 @@ public class UIManager : MonoBehaviour
             Debug.Log("武器类型" + item.Key + "---" + v);
             Dictionary<string, string> dic9 = new Dictionary<string, string>();
             dic9.Add(CurrentLevel.init.levelID.ToString(),v);
-            SDKFuc.instance.LogEvent("AverageBatter", dic9);
+            SDKFuc.instance.LogEvent(item.Key + "WeaponUsed", dic9);
         }
         //通关清除类数据
         CurrentLevel.init.ClearLevSumInfo();
