@@ -21,7 +21,7 @@ public class CameraShack : MonoBehaviour
         {
             if (isRocket)
             {
-                cameraPosition = Camera.main.transform.position;
+                cameraPosition = Vector2.zero;
                 if (currentTime > 0 && totalTime > 0)
                 {
                     float rest = currentTime / totalTime;
@@ -41,7 +41,7 @@ public class CameraShack : MonoBehaviour
             }
             else if (isBoom)
             {
-                cameraPosition = Camera.main.transform.position;
+                cameraPosition = Vector2.zero;
                 if (currentTime > 0 && totalTime > 0)
                 {
                     float rest = currentTime / totalTime;
@@ -61,7 +61,7 @@ public class CameraShack : MonoBehaviour
             }
             else
             {
-                cameraPosition = Camera.main.transform.position;
+                cameraPosition = Vector2.zero;
                 if (currentTime > 0 && totalTime > 0)
                 {
                     float rest = currentTime / totalTime;
