@@ -52,6 +52,8 @@ public class ShopButtonControl : MonoBehaviour
     public void InitPropWin()
     {
         Select_1.gameObject.SetActive(false);
+        Select_2.gameObject.SetActive(false);
+        Select_3.gameObject.SetActive(false);
         bttonState = ButtonState.None;
     }
 
