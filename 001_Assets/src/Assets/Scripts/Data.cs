@@ -236,14 +236,7 @@ public class Data : MonoBehaviour
         {
             if (levelList[i].Split(":".ToCharArray())[0].Equals(id.ToString()))
             {
-                if (levelList[i].Contains("false"))
-                {
-                    levelList[i] = id.ToString() + ":true:" + v1;
-                }
-                else
-                {
-                    levelList[i] = id.ToString() + ":true:" + v1;
-                }
+                levelList[i] = id.ToString() + ":true:" + v1;
             }
             if (i != 0)
             {
@@ -606,14 +599,7 @@ public class Data : MonoBehaviour
         {
             if (upgradeList[i].Contains(id.ToString()))
             {
-                if (upgradeList[i].Contains("false"))
-                {
-                    upgradeList[i] = id.ToString() + ":true" + ":" + v1 + ":" + v2 + ":" + v3 + ":" + v4;
-                }
-                else
-                {
-                    upgradeList[i] = id.ToString() + ":true" + ":" + v1 + ":" + v2 + ":" + v3 + ":" + v4;
-                }
+                upgradeList[i] = id.ToString() + ":true" + ":" + v1 + ":" + v2 + ":" + v3 + ":" + v4;
             }
             if (i != 0)
             {
