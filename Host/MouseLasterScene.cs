@@ -1,4 +1,4 @@
-// The MouseLaster example scene (002_Project): UnityTool.ParabolaRay aims with the mouse, draws dots and a
+// The MouseLaster example scene: UnityTool.ParabolaRay aims with the mouse, draws dots and a
 // line up to the wall's 3D BoxCollider and spawns a shot under WeaponOBJ.
 using UnityEngine;
 using static Build;
