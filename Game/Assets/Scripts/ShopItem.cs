@@ -39,25 +39,25 @@ public class ShopItem : MonoBehaviour
                 mode = 1;
                 break;
             case 1:
-                int m = 0;
+                int cost = 0;
                 bool isLevelUp = false;
                 if (Data.init.GetIsUpgrade(ReadProp.init.Prop[ID].ID))
                 {
-                    m = int.Parse((ReadProp.init.Prop[ID].Price[0].UpLv * Mathf.Pow(ReadProp.init.Prop[ID].Price[0].Parameter, Data.init.GetUpgradeInfo(ReadProp.init.Prop[ID].ID)[0])).ToString("f0"));
+                    cost = int.Parse((ReadProp.init.Prop[ID].Price[0].UpLv * Mathf.Pow(ReadProp.init.Prop[ID].Price[0].Parameter, Data.init.GetUpgradeInfo(ReadProp.init.Prop[ID].ID)[0])).ToString("f0"));
                     isLevelUp = true;
                 }
                 else
                 {
-                    m = ReadProp.init.Prop[ID].Price[0].UpLv;
+                    cost = ReadProp.init.Prop[ID].Price[0].UpLv;
                 }
                 
-                if (Data.init.GetMoney() >= m)
+                if (Data.init.GetMoney() >= cost)
                 {
-                    Data.init.TakeMoney(m);
+                    Data.init.TakeMoney(cost);
                 }
                 else
                 {
-                    UIManager.init.Tips("Not enough money - Still need " + Mathf.Abs(Data.init.GetMoney() - m));
+                    UIManager.init.Tips("Not enough money - Still need " + Mathf.Abs(Data.init.GetMoney() - cost));
                     AudioHolder.init.ClickSound();
                     return;
 
@@ -149,18 +149,18 @@ public class ShopItem : MonoBehaviour
     {
         while (transform.Find("Bg").Find("ItemImage").Find("Image").transform.localScale.x > 0.7f)
         {
-            Vector3 t =transform.Find("Bg").Find("ItemImage").Find("Image").transform.localScale;
-            t.x -= 0.02f;
-            t.y -= 0.02f;
-            transform.Find("Bg").Find("ItemImage").Find("Image").transform.localScale = t;
+            Vector3 scale =transform.Find("Bg").Find("ItemImage").Find("Image").transform.localScale;
+            scale.x -= 0.02f;
+            scale.y -= 0.02f;
+            transform.Find("Bg").Find("ItemImage").Find("Image").transform.localScale = scale;
             yield return new WaitForSeconds(0.01f);
         }
         while (transform.Find("Bg").Find("ItemImage").Find("Image").transform.localScale.x < 1.0f)
         {
-            Vector3 t = transform.Find("Bg").Find("ItemImage").Find("Image").transform.localScale;
-            t.x += 0.02f;
-            t.y += 0.02f;
-            transform.Find("Bg").Find("ItemImage").Find("Image").transform.localScale = t;
+            Vector3 scale = transform.Find("Bg").Find("ItemImage").Find("Image").transform.localScale;
+            scale.x += 0.02f;
+            scale.y += 0.02f;
+            transform.Find("Bg").Find("ItemImage").Find("Image").transform.localScale = scale;
             yield return new WaitForSeconds(0.01f);
         }
     }
