@@ -251,19 +251,19 @@ public class CurrentLevel : MonoBehaviour
     private IEnumerator PlayerRun()
     {
         Player.init.ChangeAnimator(1, true, "benpao");
-        Vector2 v3 = GameObject.FindWithTag("Player").transform.position;
+        Vector2 position = GameObject.FindWithTag("Player").transform.position;
         //关卡初始化时，人物的位置
-        v3.x = -12f;
-        GameObject.FindWithTag("Player").transform.position = v3;
+        position.x = -12f;
+        GameObject.FindWithTag("Player").transform.position = position;
         //关卡结束时，人物的位置
         float playerPos = -5.4f;
         //人物跑步动画
         while (GameObject.FindWithTag("Player").transform.position.x < playerPos)
         {
-            Vector2 q = GameObject.FindWithTag("Player").transform.position;
+            Vector2 runPosition = GameObject.FindWithTag("Player").transform.position;
             //人物跑步移动的距离
-            q.x += 0.1f;
-            GameObject.FindWithTag("Player").transform.position = q;
+            runPosition.x += 0.1f;
+            GameObject.FindWithTag("Player").transform.position = runPosition;
             yield return new WaitForSeconds(0.01f);
         }
         GameObject.Find("Canvas").transform.Find("Level").Find("Timer").gameObject.SetActive(true);
@@ -277,12 +277,12 @@ public class CurrentLevel : MonoBehaviour
         }
         UIManager.init.isControl = true;
         UIManager.init.isPlay = true;
-        v3.x = playerPos;
-        GameObject.FindWithTag("Player").transform.position = v3;
+        position.x = playerPos;
+        GameObject.FindWithTag("Player").transform.position = position;
         Player.init.ChangeAnimator(1, true, "daiji");
-        Color cl;
-        ColorUtility.TryParseHtmlString("#FFCF23", out cl);
-        GameObject.Find("Canvas").transform.Find("Level").Find("Timer").GetComponent<Text>().color = cl;
+        Color timerColor;
+        ColorUtility.TryParseHtmlString("#FFCF23", out timerColor);
+        GameObject.Find("Canvas").transform.Find("Level").Find("Timer").GetComponent<Text>().color = timerColor;
         GameObject.Find("Canvas").transform.Find("Level").gameObject.SetActive(true);
         GameObject.Find("Canvas").transform.Find("Level").GetComponent<Animator>().Play("FadeIn", 0, 0);
         GameObject.Find("Canvas").transform.Find("Level").GetComponent<Animator>().SetBool("gameover", false);
