@@ -112,8 +112,8 @@ public class LevelInfo : MonoBehaviour
 
                         GameObject.Find("Canvas").transform.Find("Level").Find("Weapon").Find(i.ToString()).gameObject.SetActive(true);
                         GameObject.Find("Canvas").transform.Find("Level").Find("Weapon").Find(i.ToString()).Find("Image").gameObject.SetActive(true);
-                        Sprite temp = Resources.Load<Sprite>(ReadProp.init.Prop[k].Icon);
-                        GameObject.Find("Canvas").transform.Find("Level").Find("Weapon").Find(i.ToString()).Find("Image").GetComponent<Image>().sprite = temp;
+                        Sprite icon = Resources.Load<Sprite>(ReadProp.init.Prop[k].Icon);
+                        GameObject.Find("Canvas").transform.Find("Level").Find("Weapon").Find(i.ToString()).Find("Image").GetComponent<Image>().sprite = icon;
                         GameObject.Find("Canvas").transform.Find("Level").Find("Weapon").Find(i.ToString()).GetComponent<EquippedWeapon>().weaponID = ReadProp.init.Prop[k].ID;
                         if (ReadProp.init.Prop[k].NumLimit[0].BasisNum == -1)
                         {
