@@ -68,14 +68,14 @@ public  class ReadLevel :MonoBehaviour
 
         init = JsonUtility.FromJson<Level_class>(content);
 
-        int[] cache = new int[init.Level.Count];
-        for (int i = 0; i < cache.Length; i++)
+        int[] levelId = new int[init.Level.Count];
+        for (int i = 0; i < levelId.Length; i++)
         {
-            cache[i] = init.Level[i].ID;
+            levelId[i] = init.Level[i].ID;
         }
         yield return null;
 
-        Data.init.InitLevelList(cache);
+        Data.init.InitLevelList(levelId);
 
         UIManager.init.loadingBarV += 50;
         UIManager.init.isLevelLoad = false;
@@ -108,10 +108,10 @@ public class ReadMonster : MonoBehaviour
 
         init = JsonUtility.FromJson<Monster_class>(content);
 
-        int[] cache = new int[init.Monster.Count];
-        for (int i = 0; i < cache.Length; i++)
+        int[] monsterId = new int[init.Monster.Count];
+        for (int i = 0; i < monsterId.Length; i++)
         {
-            cache[i] = init.Monster[i].ID;
+            monsterId[i] = init.Monster[i].ID;
         }
         yield return null;
     }
@@ -143,10 +143,10 @@ public class ReadPlayer : MonoBehaviour
 
         init = JsonUtility.FromJson<Player_class>(content);
 
-        int[] cache = new int[init.Player.Count];
-        for (int i = 0; i < cache.Length; i++)
+        int[] playerId = new int[init.Player.Count];
+        for (int i = 0; i < playerId.Length; i++)
         {
-            cache[i] = init.Player[i].ID;
+            playerId[i] = init.Player[i].ID;
         }
         yield return null;
     }
