@@ -19,7 +19,7 @@ public class ReadLanguage : MonoBehaviour
 {
     public static LanguageData init;
     string content;
-    WWW load_type;
+    WWW request;
     void Awake()
     {
         StartCoroutine(load());
@@ -27,11 +27,11 @@ public class ReadLanguage : MonoBehaviour
     IEnumerator load()
     {
         if (Application.platform == RuntimePlatform.IPhonePlayer)
-            load_type = new WWW(Application.streamingAssetsPath + "/Language.json");
+            request = new WWW(Application.streamingAssetsPath + "/Language.json");
         else
-            load_type = new WWW("file://" + Application.streamingAssetsPath + "/Language.json");
-        yield return load_type;
-        content = load_type.text;
+            request = new WWW("file://" + Application.streamingAssetsPath + "/Language.json");
+        yield return request;
+        content = request.text;
 
         init = JsonUtility.FromJson<LanguageData>(content);
         if (init == null)
@@ -52,7 +52,7 @@ public  class ReadLevel :MonoBehaviour
 {
     public static Level_class init;
     string content;
-    WWW load_type;
+    WWW request;
     void Awake()
     {
         StartCoroutine(load());
@@ -60,11 +60,11 @@ public  class ReadLevel :MonoBehaviour
     IEnumerator load()
     {
         if (Application.platform == RuntimePlatform.IPhonePlayer)
-            load_type = new WWW(Application.streamingAssetsPath + "/Level.json");
+            request = new WWW(Application.streamingAssetsPath + "/Level.json");
         else
-            load_type = new WWW("file://" + Application.streamingAssetsPath + "/Level.json");
-        yield return load_type;
-        content = load_type.text;
+            request = new WWW("file://" + Application.streamingAssetsPath + "/Level.json");
+        yield return request;
+        content = request.text;
 
         init = JsonUtility.FromJson<Level_class>(content);
 
@@ -92,7 +92,7 @@ public class ReadMonster : MonoBehaviour
 {
     public static Monster_class init;
     string content;
-    WWW load_type;
+    WWW request;
     void Awake()
     {
         StartCoroutine(load());
@@ -100,11 +100,11 @@ public class ReadMonster : MonoBehaviour
     IEnumerator load()
     {
         if (Application.platform == RuntimePlatform.IPhonePlayer)
-            load_type = new WWW(Application.streamingAssetsPath + "/Monster.json");
+            request = new WWW(Application.streamingAssetsPath + "/Monster.json");
         else
-            load_type = new WWW("file://" + Application.streamingAssetsPath + "/Monster.json");
-        yield return load_type;
-        content = load_type.text;
+            request = new WWW("file://" + Application.streamingAssetsPath + "/Monster.json");
+        yield return request;
+        content = request.text;
 
         init = JsonUtility.FromJson<Monster_class>(content);
 
@@ -127,7 +127,7 @@ public class ReadPlayer : MonoBehaviour
 {
     public static Player_class init;
     string content;
-    WWW load_type;
+    WWW request;
     void Awake()
     {
         StartCoroutine(load());
@@ -135,11 +135,11 @@ public class ReadPlayer : MonoBehaviour
     IEnumerator load()
     {
         if (Application.platform == RuntimePlatform.IPhonePlayer)
-            load_type = new WWW(Application.streamingAssetsPath + "/Player.json");
+            request = new WWW(Application.streamingAssetsPath + "/Player.json");
         else
-            load_type = new WWW("file://" + Application.streamingAssetsPath + "/Player.json");
-        yield return load_type;
-        content = load_type.text;
+            request = new WWW("file://" + Application.streamingAssetsPath + "/Player.json");
+        yield return request;
+        content = request.text;
 
         init = JsonUtility.FromJson<Player_class>(content);
 

@@ -6,7 +6,7 @@ public class ReadProp : MonoBehaviour
 {
     public static Prop_class init;
     string content;
-    WWW load_type;
+    WWW request;
 
     void Awake()
     {
@@ -18,15 +18,15 @@ public class ReadProp : MonoBehaviour
         string url = Application.streamingAssetsPath + "/Prop.json";
         if (Application.platform == RuntimePlatform.Android)
         {
-            load_type = new WWW(url);
+            request = new WWW(url);
         }
         else
         {
-            load_type = new WWW("file://" + url);
+            request = new WWW("file://" + url);
         }
 
-        yield return load_type;
-        content = load_type.text;
+        yield return request;
+        content = request.text;
         init = JsonUtility.FromJson<Prop_class>(content);
         int[] propId = new int[init.Prop.Count];
         for (int count = 0; count < propId.Length; count++)

@@ -6,7 +6,7 @@ public class ReadRecharge : MonoBehaviour
 {
     public static Recharge_class init;
     string content;
-    WWW load_type;
+    WWW request;
 
     void Awake()
     {
@@ -18,14 +18,14 @@ public class ReadRecharge : MonoBehaviour
         string url = Application.streamingAssetsPath + "/Recharge.json";
         if (Application.platform == RuntimePlatform.Android)
         {
-            load_type = new WWW(url);
+            request = new WWW(url);
         }
         else
         {
-            load_type = new WWW("file://" + url);
+            request = new WWW("file://" + url);
         }
-        yield return load_type;
-        content = load_type.text;
+        yield return request;
+        content = request.text;
         init = JsonUtility.FromJson<Recharge_class>(content);
         int[] rechargeId = new int[init.Recharge.Count];
         for (int count = 0; count < rechargeId.Length; count++)
