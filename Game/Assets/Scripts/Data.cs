@@ -294,10 +294,10 @@ public class Data : MonoBehaviour
     ///<summary>
     ///当前武器设置了
     ///</summary>
-    ///<param name="level">level</param>
-    public void SetCurrentWeapon(int level)
+    ///<param name="slot">slot</param>
+    public void SetCurrentWeapon(int slot)
     {
-        PlayerPrefs.SetInt("CurrentWeapon", level);
+        PlayerPrefs.SetInt("CurrentWeapon", slot);
 
     }
 
