@@ -380,7 +380,7 @@ public class Data : MonoBehaviour
     ///<summary>
     ///装备信息更新
     ///</summary>
-    public void UpdateEquipInfo(int equipIndex, string v1, int v2)
+    public void UpdateEquipInfo(int equipIndex, string state, int weaponId)
     {
         if (PlayerPrefs.GetString("EquipList") == "")
         {
@@ -397,7 +397,7 @@ public class Data : MonoBehaviour
         {
             if (equipList[i].Split(":".ToCharArray())[0].Equals(equipIndex.ToString()))
             {
-                equipList[i] = equipIndex + ":" + v1 + ":" + v2;
+                equipList[i] = equipIndex + ":" + state + ":" + weaponId;
             }
             if (i != 0)
             {
