@@ -61,9 +61,9 @@ public class ColliderManager
     /// 通过碰撞盒查找碰撞僵尸
     /// </summary>
     public Zombie LocatZombie(PolygonCollider2D _collider) {
-        Zombie t = null;
-        boxZombieMap.TryGetValue(_collider, out t);
-        return t;
+        Zombie zombie = null;
+        boxZombieMap.TryGetValue(_collider, out zombie);
+        return zombie;
     }
 
     /// <summary>
@@ -72,9 +72,9 @@ public class ColliderManager
     public List<PolygonCollider2D> GetColliders(Zombie zombie) {
         if (zombie == null)
             return null;
-        List<PolygonCollider2D> list;
-        zombieboxMap.TryGetValue(zombie, out list);
-        return list;
+        List<PolygonCollider2D> colliders;
+        zombieboxMap.TryGetValue(zombie, out colliders);
+        return colliders;
     }
 
     public void Release() {
