@@ -5,7 +5,7 @@ using UnityEngine;
 public class Weapon : MonoBehaviour
 {
     public Transform weaponTs;
-    private Vector2 _weaponTs;
+    private Vector2 startPos;
     private float x;
     public int type;
     public float rotation;
@@ -25,7 +25,7 @@ public class Weapon : MonoBehaviour
         dic.Add("Use", ReadProp.init.Prop[UIManager.init.currentWeapon].ID.ToString());
         SDKFuc.instance.LogEvent("Weapon",dic);
         weaponTs = ParabolaRay.init.transform;
-        _weaponTs = weaponTs.transform.position;
+        startPos = weaponTs.transform.position;
     }
 
     private void FixedUpdate()
@@ -45,7 +45,7 @@ public class Weapon : MonoBehaviour
         {
             offsetY = velocityY * x;
         }
-        Vector2 offset = new Vector2(_weaponTs.x+offsetX,_weaponTs.y+offsetY);
+        Vector2 nextPos = new Vector2(startPos.x+offsetX,startPos.y+offsetY);
         if (gameObject.GetComponent<AiHurt>().reflex )
         {
             float angle = Mathf.Atan2(GetComponent<Rigidbody2D>().velocity.y, GetComponent<Rigidbody2D>().velocity.x) *
@@ -59,7 +59,7 @@ public class Weapon : MonoBehaviour
         }
         else
         {
-            transform.position = offset;
+            transform.position = nextPos;
             if (type !=1 &&  !gameObject.name.Contains("Boom"))
             {
                 float angle = Mathf.Atan2(velocityY - Physics2D.gravity.magnitude*x, velocity.x) * 180 / Mathf.PI;
