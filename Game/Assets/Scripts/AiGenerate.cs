@@ -10,8 +10,8 @@ public class AiGenerate : MonoBehaviour
     public static AiGenerate aiGenerate;
 
     private float timer;
-    private float timer1;
-    private float timer2;
+    private float waveTimer;
+    private float playTimer;
 
     public Transform aiPos;
     public int aiNum; // æç¾å½åå±æ°éæä¸ª
@@ -48,8 +48,8 @@ public class AiGenerate : MonoBehaviour
     void Start()
     {
         timer = 0;
-        timer1 = 0;
-        timer2 = 0;
+        waveTimer = 0;
+        playTimer = 0;
         stage = 0;
         aiNum = 0;
         spawnNum = 0;
@@ -116,7 +116,7 @@ public class AiGenerate : MonoBehaviour
 
         if (UIManager.init.isPlay)
         {
-            timer2 += Time.deltaTime;
+            playTimer += Time.deltaTime;
         }
 
         Generate();
@@ -141,7 +141,7 @@ public class AiGenerate : MonoBehaviour
 
     public void Generate()
     {
-        if (spawnNum < ReadLevel.init.Level[levelID].MonsterNum && UIManager.init.isPlay && timer2 >= ReadLevel.init.Level[levelID].Monster[0].WaitTime)
+        if (spawnNum < ReadLevel.init.Level[levelID].MonsterNum && UIManager.init.isPlay && playTimer >= ReadLevel.init.Level[levelID].Monster[0].WaitTime)
         {   //ç¬¬ä¸ä¸ªå¤§æ³¢æ¬¡çæç©ç­å¾æ¶é´
             timer += Time.deltaTime;
             if (aiNum < ReadLevel.init.Level[levelID].Monster[stage].ID.Length && timer >= ReadMonster.init.Monster[ReadLevel.init.Level[levelID].Monster[stage].ID[aiNum] - 2001].WaitTime)
@@ -176,12 +176,12 @@ public class AiGenerate : MonoBehaviour
             }
             else if (aiNum == ReadLevel.init.Level[levelID].Monster[stage].ID.Length && CurrentLevel.init.deathCount == spawnNum)
             {  //å½ä¸ä¸å¤§æ³¢æ¬¡çæçå°ç©å¨éå¨åçå¾å®çæ¶å
-                timer1 += Time.deltaTime;
-                if (timer1 >= ReadLevel.init.Level[levelID].Monster[stage + 1].WaitTime)
+                waveTimer += Time.deltaTime;
+                if (waveTimer >= ReadLevel.init.Level[levelID].Monster[stage + 1].WaitTime)
                 {
                     stage++;
                     aiNum = 0;
-                    timer1 = 0;
+                    waveTimer = 0;
                 }
             }
         }
