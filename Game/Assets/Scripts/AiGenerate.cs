@@ -124,17 +124,17 @@ public class AiGenerate : MonoBehaviour
 
     public void ChangeCoordinate() //å¤å®é®é¢ ææ¾ææ²¡å¿è¦åä¸ä¸
     {
-        Vector3 a = Camera.main.WorldToScreenPoint(aiPos.transform.position);
+        Vector3 aiScreenPos = Camera.main.WorldToScreenPoint(aiPos.transform.position);
 
         screenwidth = Convert.ToInt32(Screen.width);
 
         shijiezuobiao.transform.position = new Vector3(screenwidth, aiPos.transform.position.y, aiPos.transform.position.z);
 
-        Vector3 b = Camera.main.ScreenToWorldPoint(shijiezuobiao.transform.position);
+        Vector3 rightEdgeWorldPos = Camera.main.ScreenToWorldPoint(shijiezuobiao.transform.position);
 
-        if (Screen.width >= a.x)
+        if (Screen.width >= aiScreenPos.x)
         {
-            aiPos.transform.position = new Vector3(b.x + 1, aiPos.transform.position.y, aiPos.transform.position.z);
+            aiPos.transform.position = new Vector3(rightEdgeWorldPos.x + 1, aiPos.transform.position.y, aiPos.transform.position.z);
         }
 
     }
