@@ -1,5 +1,4 @@
 using Spine.Unity;
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -126,7 +125,7 @@ public class AiGenerate : MonoBehaviour
     {
         Vector3 aiScreenPos = Camera.main.WorldToScreenPoint(aiPos.transform.position);
 
-        screenwidth = Convert.ToInt32(Screen.width);
+        screenwidth = Screen.width;
 
         shijiezuobiao.transform.position = new Vector3(screenwidth, aiPos.transform.position.y, aiPos.transform.position.z);
 
