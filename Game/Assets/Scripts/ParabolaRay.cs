@@ -466,7 +466,7 @@ public class ParabolaRay : MonoBehaviour
 
     }
 
-    IEnumerator SpwanWeapon(int num, Transform wepaonTs, Transform objTs, Vector2 pos, Quaternion rot)
+    IEnumerator SpwanWeapon(int count, Transform wepaonTs, Transform objTs, Vector2 pos, Quaternion rot)
     {
         weapon[UIManager.init.currentWeapon].SetActive(false);
         if (CurrentLevel.init.weapTypeUsed[ReadProp.init.Prop[UIManager.init.currentWeapon].Type] == false)
@@ -475,7 +475,7 @@ public class ParabolaRay : MonoBehaviour
         }
         int monodirection = type;
         Vector2 vel = velocity;
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < count; i++)
         {
             Player.init.nextFire = false;
             GameObject weaponOBJ = Instantiate(weaponPrefabs[UIManager.init.currentWeapon], pos, rot, wepaonTs);
@@ -485,7 +485,7 @@ public class ParabolaRay : MonoBehaviour
             weaponOBJ.GetComponent<Weapon>().a = a;
             weaponOBJ.GetComponent<Weapon>().type = monodirection;
             weaponOBJ.GetComponent<Weapon>().rotation = angle;
-            if (num>1)
+            if (count>1)
             {
                 Player.init.ChangeAnimator(2, false, "touzhi");
             }
