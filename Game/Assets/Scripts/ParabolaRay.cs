@@ -473,7 +473,7 @@ public class ParabolaRay : MonoBehaviour
         {
             CurrentLevel.init.SetWeaponUsed(ReadProp.init.Prop[UIManager.init.currentWeapon], 1);
         }
-        int monodirection = type;
+        int locusType = type;
         Vector2 vel = velocity;
         for (int i = 0; i < count; i++)
         {
@@ -483,7 +483,7 @@ public class ParabolaRay : MonoBehaviour
             weaponOBJ.GetComponent<Weapon>().velocity = vel;
             weaponOBJ.GetComponent<Weapon>().power = power;
             weaponOBJ.GetComponent<Weapon>().a = a;
-            weaponOBJ.GetComponent<Weapon>().type = monodirection;
+            weaponOBJ.GetComponent<Weapon>().type = locusType;
             weaponOBJ.GetComponent<Weapon>().rotation = angle;
             if (count>1)
             {
