@@ -25,7 +25,7 @@ public class AiHurt : MonoBehaviour
     string color;
     int fontSize;
 
-    int test;
+    int killCount;
 
     Player player;
     CameraShack cameraShack;
@@ -78,7 +78,7 @@ public class AiHurt : MonoBehaviour
                 if (zombie.currenthp <= 0)
                 {
                     zombie.Hurt();
-                    test++;
+                    killCount++;
                 }
             }
         }
@@ -98,7 +98,7 @@ public class AiHurt : MonoBehaviour
                 if (zombie.currenthp <= 0)
                 {
                     zombie.Hurt();
-                    test++;
+                    killCount++;
                 }
             }
         }
