@@ -433,7 +433,7 @@ public class Zombie : MonoBehaviour
         skeletonAnimation.timeScale = timeScale;
         skeletonAnimation.loop = loop;
         skeletonAnimation.AnimationName = animationName;
-        TrackEntry trackEntry = skeletonAnimation.state.AddAnimation(0, lateAnimationName, lateLoop, 0);
+        skeletonAnimation.state.AddAnimation(0, lateAnimationName, lateLoop, 0);
     }
 
     private void State_Event(TrackEntry trackEntry, Spine.Event e)
