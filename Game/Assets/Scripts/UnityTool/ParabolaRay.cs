@@ -204,7 +204,7 @@ namespace UnityTool
         {
             var vec = currentPoint - prevPoint;
             RaycastHit hit;
-            if (Physics.Raycast(prevPoint, (Vector2)vec.normalized, out hit, vec.magnitude))
+            if (Physics.Raycast(prevPoint, vec.normalized, out hit, vec.magnitude))
             {
                 SetLine(hit.point); //根据墙壁碰撞到的点与初始点的位置计算出线条的点的值
                 prevPoint = transform.position;  //射线结束后初始位置赋给上一个点的位置
