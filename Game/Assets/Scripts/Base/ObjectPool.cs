@@ -125,8 +125,7 @@ public class ObjectPool
 
     public bool RecicleObj<T>(T _obj) where T : MonoBehaviour
     {
-        GameObject go = _obj.gameObject;
-        return RecicleObj(typeof(T).Name, go);
+        return RecicleObj(typeof(T).Name, _obj.gameObject);
     }
 
     public GameObject PrvideObj(GameObject go)
