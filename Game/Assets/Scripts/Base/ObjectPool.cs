@@ -48,15 +48,15 @@ public class ObjectPool
             return;
         }
 
-        GameObject[] ss = new GameObject[nub];
+        GameObject[] loaded = new GameObject[nub];
         for (int i = nub - 1; i >= 0; i--)
         {
-            ss[i] = PrvideObj(go);
+            loaded[i] = PrvideObj(go);
         }
 
         for (int i = nub - 1; i >= 0; i--)
         {
-            RecicleObj(ss[i]);
+            RecicleObj(loaded[i]);
         }
     }
 
@@ -171,25 +171,25 @@ public class ObjectPool
     public T PrvideObj<T>(T _mono, GameObject go = null) where T : MonoBehaviour
     {
         GameObject result = GetFormAPool(typeof(T).Name);
-        T _temp = default(T);
+        T behaviour = default(T);
 
         if (result == null)
         {
             if (go == null)
             {
                 result = new GameObject(typeof(T).Name);
-                _temp = result.AddComponent<T>();
+                behaviour = result.AddComponent<T>();
             }
             else
             {
                 result = GameObject.Instantiate(go);
-                _temp = result.GetComponent<T>();
+                behaviour = result.GetComponent<T>();
                 result.name = go.name;
             }
 
-            if (_temp == null)
+            if (behaviour == null)
             {
-                _temp = result.AddComponent<T>();
+                behaviour = result.AddComponent<T>();
             }
             result.transform.SetParent(poolObj.transform);
 
@@ -201,12 +201,12 @@ public class ObjectPool
         else
         {
             result.SetActive(true);
-            _temp = result.GetComponent<T>();
+            behaviour = result.GetComponent<T>();
         }
 
         u_pool[typeof(T).Name].Add(result);
 
-        return _temp;
+        return behaviour;
     }
 
     public void Release()
