@@ -13,24 +13,24 @@ public class Fog : MonoBehaviour
     {
         if (right)
         {
-            Vector3 pos1 = this.transform.position;
-            pos1.x += 0.01f;
-            transform.position = pos1;
+            Vector3 pos = this.transform.position;
+            pos.x += 0.01f;
+            transform.position = pos;
             if (this.gameObject.transform.position.x >= Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0)).x + 11)
             {
-                pos1.x = pos1.x - 40;
-                transform.position = pos1;
+                pos.x = pos.x - 40;
+                transform.position = pos;
             }
         }
         else
         {
-            Vector3 pos1 = this.transform.position;
-            pos1.x -= 0.01f;
-            transform.position = pos1;
+            Vector3 pos = this.transform.position;
+            pos.x -= 0.01f;
+            transform.position = pos;
             if (this.gameObject.transform.position.x <= Camera.main.ScreenToWorldPoint(new Vector3(0, 0)).x - 11)
             {
-                pos1.x = pos1.x + 40;
-                transform.position = pos1;
+                pos.x = pos.x + 40;
+                transform.position = pos;
             }
         }
     }
