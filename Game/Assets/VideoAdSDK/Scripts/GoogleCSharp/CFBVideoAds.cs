@@ -17,11 +17,11 @@ public class CFBVideoAds : VideoAdslib.IFBVideoAds
         // Create the rewarded video unit with a placement ID (generate your own on the Facebook app settings).
         // Use different ID for each ad placement in your game.
         didClose = false;
-        AudienceNetwork.RewardData Data = new AudienceNetwork.RewardData();
-        Data.UserId = "USER_ID";
-        Data.Currency = "REWARD_ID";
+        AudienceNetwork.RewardData rewardData = new AudienceNetwork.RewardData();
+        rewardData.UserId = "USER_ID";
+        rewardData.Currency = "REWARD_ID";
 
-        rewardedVideoAd = new AudienceNetwork.RewardedVideoAd(Adsid, Data);
+        rewardedVideoAd = new AudienceNetwork.RewardedVideoAd(Adsid, rewardData);
         // Set delegates to get notified on changes or when the user interacts with the ad.
         rewardedVideoAd.Register(this.gameObject);
         rewardedVideoAd.RewardedVideoAdDidLoad = delegate ()
