@@ -35,11 +35,11 @@ public class ADManager : MonoBehaviour
     /// </summary>
     public void NormalAD()
     {
-        Dictionary<string, string> ping = new Dictionary<string, string>()
+        Dictionary<string, string> adParams = new Dictionary<string, string>()
         {
             { "Type","NormalAD"}
         };
-        SDKFuc.instance.LogEvent("WatchAdvert", ping);
+        SDKFuc.instance.LogEvent("WatchAdvert", adParams);
         transform.Find("ADLoading").gameObject.SetActive(true);
         IAdsManager.instance.ClickVideoAds("0", isNormalAD, 0);
     }
@@ -54,14 +54,14 @@ public class ADManager : MonoBehaviour
         switch (code)
         {
             case 1:
-                Dictionary<string, string> ping = new Dictionary<string, string>()
+                Dictionary<string, string> adParams = new Dictionary<string, string>()
                 {
                     { "Type","NormalAD"}
 
 
                 };
                
-                SDKFuc.instance.LogEvent("WatchSuccessAdvert", ping);
+                SDKFuc.instance.LogEvent("WatchSuccessAdvert", adParams);
                 Data.init.AddMoney(ReadLevel.init.Level[Data.init.GetCurrentLevel() - 1].PermanentAD);
                 UIManager.init.RefreshMoney();
                 UIManager.init.RefreshShop(); 
@@ -83,11 +83,11 @@ public class ADManager : MonoBehaviour
     }
     public void Triple()
     {
-        Dictionary<string, string> ping = new Dictionary<string, string>()
+        Dictionary<string, string> adParams = new Dictionary<string, string>()
         {
             { "Type","Triple"}
         };
-        SDKFuc.instance.LogEvent("WatchAdvert", ping);
+        SDKFuc.instance.LogEvent("WatchAdvert", adParams);
         transform.Find("ADLoading").gameObject.SetActive(true);
         IAdsManager.instance.ClickVideoAds("0", isPlayTripleAds, 0);        
     }
@@ -102,16 +102,16 @@ public class ADManager : MonoBehaviour
         switch (code)
         {
             case 1:
-                Dictionary<string, string> ping = new Dictionary<string, string>()
+                Dictionary<string, string> adParams = new Dictionary<string, string>()
                 {
                     { "Type","Triple"}
                 };
-                SDKFuc.instance.LogEvent("WatchSuccessAdvert", ping);
-                Dictionary<string, string> ping1 = new Dictionary<string, string>()
+                SDKFuc.instance.LogEvent("WatchSuccessAdvert", adParams);
+                Dictionary<string, string> offlineParams = new Dictionary<string, string>()
                 {
                     { "Type","Getmoney"}
                 };
-                SDKFuc.instance.LogEvent("Offline", ping1);
+                SDKFuc.instance.LogEvent("Offline", offlineParams);
                 Data.init.AddMoney(UIManager.init.reward*3);
                 UIManager.init.RefreshMoney();
                 UIManager.init.RefreshShop();
