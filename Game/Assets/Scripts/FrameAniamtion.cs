@@ -27,7 +27,7 @@ public class FrameAniamtion : MonoBehaviour
     [Header("精灵")]
     public bool sprite = false;
 
-    private int i;
+    private int frameIndex;
     private float timeCache = 0;
 
     private void OnEnable()
@@ -56,21 +56,21 @@ public class FrameAniamtion : MonoBehaviour
         {
             if (clockwise == true)
             {
-                if (i < 0)
+                if (frameIndex < 0)
                 {
                     if (loop != true)
                     {
                         return;
                     }
-                    i = bg.Length - 1;
+                    frameIndex = bg.Length - 1;
                 }
                 if (sprite == false)
                 {
-                    GetComponent<Image>().sprite = bg[i];
+                    GetComponent<Image>().sprite = bg[frameIndex];
                 }
                 else
                 {
-                    GetComponent<SpriteRenderer>().sprite = bg[i];
+                    GetComponent<SpriteRenderer>().sprite = bg[frameIndex];
                 }
                 timeCache += Time.unscaledDeltaTime;
                 if (timeCache >= time)
@@ -79,27 +79,27 @@ public class FrameAniamtion : MonoBehaviour
                 }
                 else
                 {
-                    i++;
+                    frameIndex++;
                 }
-                i--;
+                frameIndex--;
             }
             else
             {
-                if (i == bg.Length)
+                if (frameIndex == bg.Length)
                 {
                     if (loop != true)
                     {
                         return;
                     }
-                    i = 0;
+                    frameIndex = 0;
                 }
                 if (sprite == false)
                 {
-                    GetComponent<Image>().sprite = bg[i];
+                    GetComponent<Image>().sprite = bg[frameIndex];
                 }
                 else
                 {
-                    GetComponent<SpriteRenderer>().sprite = bg[i];
+                    GetComponent<SpriteRenderer>().sprite = bg[frameIndex];
                 }
                 timeCache += Time.unscaledDeltaTime;
                 if (timeCache >= time)
@@ -108,9 +108,9 @@ public class FrameAniamtion : MonoBehaviour
                 }
                 else
                 {
-                    i--;
+                    frameIndex--;
                 }
-                i++;
+                frameIndex++;
             }
         }
     }
