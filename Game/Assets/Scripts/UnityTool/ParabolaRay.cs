@@ -167,9 +167,9 @@ namespace UnityTool
         private IEnumerator GetGroundPoint()
         {
             //计算前300个点是否碰撞
-            for (int a = 0; a < 300; a++)
+            for (int x = 0; x < 300; x++)
             {
-                var p = GetPosition(a);//x
+                var p = GetPosition(x);//x
                 if (p.y <= -3)//计算y<=-3的点是不是碰撞
                 {
                     //落点放置在这一点
