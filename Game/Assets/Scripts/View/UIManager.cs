@@ -513,7 +513,7 @@ public class UIManager : MonoBehaviour
         {
             if (Data.init.GetUpgradeInfo(ReadProp.init.Prop[i].ID)[0] < ReadProp.init.Prop[i].LvUp - 1)
             {
-                shopWeapon[i].transform.Find("Action").Find("Price").Find("Text").GetComponent<Text>().text = Convert((int.Parse((ReadProp.init.Prop[i].Price[0].UpLv * Mathf.Pow((float)ReadProp.init.Prop[i].Price[0].Parameter, Data.init.GetUpgradeInfo(ReadProp.init.Prop[i].ID)[0])).ToString("f0"))));
+                shopWeapon[i].transform.Find("Action").Find("Price").Find("Text").GetComponent<Text>().text = Convert((int.Parse((ReadProp.init.Prop[i].Price[0].UpLv * Mathf.Pow(ReadProp.init.Prop[i].Price[0].Parameter, Data.init.GetUpgradeInfo(ReadProp.init.Prop[i].ID)[0])).ToString("f0"))));
                 ChangeLvLoading(Data.init.GetUpgradeInfo(ReadProp.init.Prop[i].ID)[0].ToString(), shopWeapon[i]);
             }
             else
