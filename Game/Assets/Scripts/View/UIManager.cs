@@ -106,12 +106,12 @@ public class UIManager : MonoBehaviour
                 yield return new WaitForSeconds(0.01f);
                 if (loadingValue != 101)
                 {
-                    float a = loading.Length / 100f;
-                    int b = int.Parse(a.ToString("f0")) * int.Parse(loadingValue.ToString("f0"));
+                    float spritesPerPercent = loading.Length / 100f;
+                    int spriteIndex = int.Parse(spritesPerPercent.ToString("f0")) * int.Parse(loadingValue.ToString("f0"));
                     transform.Find("Loading").Find("Fill").GetComponent<Image>().fillAmount = loadingValue / 100;
-                    Vector2 vector2 = transform.Find("Loading").Find("Fill").Find("Image").localPosition;
-                    vector2.x = posX + (width / 100) * loadingValue;
-                    transform.Find("Loading").Find("Fill").Find("Image").localPosition = vector2;
+                    Vector2 imagePosition = transform.Find("Loading").Find("Fill").Find("Image").localPosition;
+                    imagePosition.x = posX + (width / 100) * loadingValue;
+                    transform.Find("Loading").Find("Fill").Find("Image").localPosition = imagePosition;
                 }
 
             }
@@ -274,8 +274,8 @@ public class UIManager : MonoBehaviour
         hideCount = 0;
         for (int i = 0; i < num; i++)
         {
-            GameObject gameObject = transform.Find("Shop").Find("ShopItem").Find("Viewport").Find("Content").gameObject;
-            shopWeapon[i] = Instantiate(shopPrefabs[0], gameObject.transform);
+            GameObject content = transform.Find("Shop").Find("ShopItem").Find("Viewport").Find("Content").gameObject;
+            shopWeapon[i] = Instantiate(shopPrefabs[0], content.transform);
             shopWeapon[i].name = shopWeapon[i].name.Replace("(Clone)", "-") + ReadProp.init.Prop[i].ID;
             shopWeapon[i].GetComponent<ShopItem>().ID = i;
             shopWeapon[i].transform.Find("Bg").Find("ItemImage").Find("WeaponName").GetComponent<Text>().text = ReadProp.init.Prop[i].Name;
@@ -343,8 +343,8 @@ public class UIManager : MonoBehaviour
                 {
                     if (Data.init.GetEquipList(x)[1] == ReadProp.init.Prop[i].ID.ToString())
                     {
-                        Sprite sprites = Resources.Load<Sprite>(ReadProp.init.Prop[i].Icon);
-                        transform.Find("Shop").Find("EquippedWeapon").Find("Equip" + (x + 1)).Find("Image").GetComponent<Image>().sprite = sprites;
+                        Sprite sprite = Resources.Load<Sprite>(ReadProp.init.Prop[i].Icon);
+                        transform.Find("Shop").Find("EquippedWeapon").Find("Equip" + (x + 1)).Find("Image").GetComponent<Image>().sprite = sprite;
                         if (Data.init.GetEquipCount() > 1)
                         {
                             transform.Find("Shop").Find("EquippedWeapon").Find("Equip" + (x + 1)).Find("X").gameObject.SetActive(true);
@@ -522,15 +522,15 @@ public class UIManager : MonoBehaviour
                 shopWeapon[i].transform.Find("Action").Find("Price").Find("Text").GetComponent<Text>().text = "MAX";
                 shopWeapon[i].transform.Find("Action").gameObject.SetActive(false);
             }
-            float num = ReadProp.init.Prop[i].EffectNum;
-            num += float.Parse((ReadProp.init.Prop[i].EffectParameter * (Data.init.GetUpgradeInfo(ReadProp.init.Prop[i].ID)[0] - 1)).ToString());
+            float effectNum = ReadProp.init.Prop[i].EffectNum;
+            effectNum += float.Parse((ReadProp.init.Prop[i].EffectParameter * (Data.init.GetUpgradeInfo(ReadProp.init.Prop[i].ID)[0] - 1)).ToString());
             if (ReadProp.init.Prop[i].EffectType == 1)
             {
-                shopWeapon[i].transform.Find("Bg").Find("Info").Find("Harm").Find("Num").GetComponent<Text>().text = num.ToString("f2"); ;
+                shopWeapon[i].transform.Find("Bg").Find("Info").Find("Harm").Find("Num").GetComponent<Text>().text = effectNum.ToString("f2"); ;
             }
             else
             {
-                shopWeapon[i].transform.Find("Bg").Find("Info").Find("Harm").Find("Num").GetComponent<Text>().text = num.ToString();
+                shopWeapon[i].transform.Find("Bg").Find("Info").Find("Harm").Find("Num").GetComponent<Text>().text = effectNum.ToString();
             }
 
         }
@@ -744,22 +744,22 @@ public class UIManager : MonoBehaviour
         int scale = unit == "K" ? 1000 : unit == "M" ? 1000000 : 1;
         int textMoney = int.Parse(transform.Find("Main").Find("CoinBar").Find("CoinBar").Find("Text").GetComponent<Text>().text.Replace("K", "").Replace("M", ""));
         int currentMoney = Data.init.GetMoney() / scale;
-        int a = textMoney - currentMoney;
-        int x = a / 100;
-        if (a < 100 && a > 0 && x == 0)
+        int difference = textMoney - currentMoney;
+        int step = difference / 100;
+        if (difference < 100 && difference > 0 && step == 0)
         {
-            x = 1;
+            step = 1;
         }
-        else if (a < 100 && a < 0 && x == 0)
+        else if (difference < 100 && difference < 0 && step == 0)
         {
-            x = -1;
+            step = -1;
         }
         if (textMoney > currentMoney)
         {
             while (textMoney > currentMoney)
             {
-                transform.Find("Main").Find("CoinBar").Find("CoinBar").Find("Text").GetComponent<Text>().text = (textMoney - x) + unit;
-                transform.Find("Level").Find("CoinBar").Find("Text").GetComponent<Text>().text = (textMoney - x) + unit;
+                transform.Find("Main").Find("CoinBar").Find("CoinBar").Find("Text").GetComponent<Text>().text = (textMoney - step) + unit;
+                transform.Find("Level").Find("CoinBar").Find("Text").GetComponent<Text>().text = (textMoney - step) + unit;
                 textMoney = int.Parse(transform.Find("Main").Find("CoinBar").Find("CoinBar").Find("Text").GetComponent<Text>().text.Replace("K", "").Replace("M", ""));
                 currentMoney = Data.init.GetMoney() / scale;
                 yield return new WaitForSeconds(0.01f);
@@ -769,8 +769,8 @@ public class UIManager : MonoBehaviour
         {
             while (textMoney < currentMoney)
             {
-                transform.Find("Main").Find("CoinBar").Find("CoinBar").Find("Text").GetComponent<Text>().text = (textMoney - x) + unit;
-                transform.Find("Level").Find("CoinBar").Find("Text").GetComponent<Text>().text = (textMoney - x) + unit;
+                transform.Find("Main").Find("CoinBar").Find("CoinBar").Find("Text").GetComponent<Text>().text = (textMoney - step) + unit;
+                transform.Find("Level").Find("CoinBar").Find("Text").GetComponent<Text>().text = (textMoney - step) + unit;
                 textMoney = int.Parse(transform.Find("Main").Find("CoinBar").Find("CoinBar").Find("Text").GetComponent<Text>().text.Replace("K", "").Replace("M", ""));
                 currentMoney = Data.init.GetMoney() / scale;
                 yield return new WaitForSeconds(0.01f);
@@ -906,18 +906,18 @@ public class UIManager : MonoBehaviour
         //类使用率日志
         foreach (var item in CurrentLevel.init.weapTypeUsed)
         {
-            string v;
+            string usage;
             if (item.Value== true)
             {
-                v = "使用";
+                usage = "使用";
             }
             else
             {
-                v = "未使用";
+                usage = "未使用";
             }
-            Debug.Log("武器类型" + item.Key + "---" + v);
+            Debug.Log("武器类型" + item.Key + "---" + usage);
             Dictionary<string, string> dic9 = new Dictionary<string, string>();
-            dic9.Add(CurrentLevel.init.levelID.ToString(),v);
+            dic9.Add(CurrentLevel.init.levelID.ToString(),usage);
             SDKFuc.instance.LogEvent(item.Key + "WeaponUsed", dic9);
         }
         //通关清除类数据
@@ -1167,9 +1167,9 @@ public class UIManager : MonoBehaviour
         obj.GetComponent<TextMeshPro>().fontSize = fontSize;
         float scale = UnityEngine.Random.Range(0.9f, 1f);
         obj.transform.localScale = new Vector3(scale, scale, scale);
-        Color a;
-        ColorUtility.TryParseHtmlString(color,out a);
-        obj.GetComponent<TextMeshPro>().color = a;
+        Color textColor;
+        ColorUtility.TryParseHtmlString(color,out textColor);
+        obj.GetComponent<TextMeshPro>().color = textColor;
         StartCoroutine("MoveToTopHide", obj);
     }
     private IEnumerator MoveToTopHide(GameObject obj)
@@ -1182,23 +1182,23 @@ public class UIManager : MonoBehaviour
         }
        while (i >= 0)
         {
-            Vector3 vector3 = obj.transform.position;
-            vector3.y += 0.03f;
-            obj.transform.position = vector3;
+            Vector3 position = obj.transform.position;
+            position.y += 0.03f;
+            obj.transform.position = position;
             i--;
             if (i >= 40)
             {
-                Vector3 vector4 = obj.transform.localScale;
-                vector4.x += scale * 0.45f;
-                vector4.y += scale * 0.45f;
-                obj.transform.localScale = vector4;
+                Vector3 localScale = obj.transform.localScale;
+                localScale.x += scale * 0.45f;
+                localScale.y += scale * 0.45f;
+                obj.transform.localScale = localScale;
             }
             else if (i >= 25 && i < 40)
             {
-                Vector3 vector4 = obj.transform.localScale;
-                vector4.x -= scale * 0.15f;
-                vector4.y -= scale * 0.15f;
-                obj.transform.localScale = vector4;
+                Vector3 localScale = obj.transform.localScale;
+                localScale.x -= scale * 0.15f;
+                localScale.y -= scale * 0.15f;
+                obj.transform.localScale = localScale;
             }
 
             yield return null;
@@ -1243,9 +1243,9 @@ public class UIManager : MonoBehaviour
         transform.Find("Level").GetComponent<AudioSource>().Stop();
         while (Camera.main.transform.position.x >= -5.4)
         {
-            Vector3 vector3 = Camera.main.transform.position;
-            vector3.x -= 0.1f;
-            Camera.main.transform.position = vector3;
+            Vector3 position = Camera.main.transform.position;
+            position.x -= 0.1f;
+            Camera.main.transform.position = position;
             yield return new WaitForSeconds(0.01f);
         }
         Player.init.ChangeAnimator(1f, false, "shengli");
@@ -1404,10 +1404,10 @@ public class UIManager : MonoBehaviour
             transform.Find("Main/Start/number").GetComponent<Text>().text = "1";
             return;
         }
-        int i = Data.init.GetCurrentLevel();
+        int currentLevel = Data.init.GetCurrentLevel();
 
         transform.Find("Main/Start/tip").GetComponent<Text>().text = "<b>" + LanguageManger._LanguageManger.Localization(5) + "</b>";
-        transform.Find("Main/Start/number").GetComponent<Text>().text = "<b>" + ReadLevel.init.Level[i - 1].Name + "</b>";
+        transform.Find("Main/Start/number").GetComponent<Text>().text = "<b>" + ReadLevel.init.Level[currentLevel - 1].Name + "</b>";
         
 
     }
