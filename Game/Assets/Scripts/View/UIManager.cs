@@ -857,51 +857,51 @@ public class UIManager : MonoBehaviour
         Player.init.houtui.SetActive(false);
         //打印通关日志
         AiGenerate.aiGenerate.Back_Off();
-        Dictionary<string, string> dic1 = new Dictionary<string, string>();
-        dic1.Add("Clearance", CurrentLevel.init.levelID.ToString());
-        SDKFuc.instance.LogEvent("Clearance",dic1);
+        Dictionary<string, string> clearanceParams = new Dictionary<string, string>();
+        clearanceParams.Add("Clearance", CurrentLevel.init.levelID.ToString());
+        SDKFuc.instance.LogEvent("Clearance",clearanceParams);
         //连击日志
         CurrentLevel.init.ComboTick(Player.init.combo);
         //命中打印日志
         Debug.Log("第" + CurrentLevel.init.levelID + "关通关" + " 命中数" + CurrentLevel.init.HitCount);
-        Dictionary<string, string> dic2 = new Dictionary<string, string>();
-        dic2.Add(CurrentLevel.init.levelID.ToString(), CurrentLevel.init.HitCount.ToString());
-        SDKFuc.instance.LogEvent("Hit", dic2);
+        Dictionary<string, string> hitParams = new Dictionary<string, string>();
+        hitParams.Add(CurrentLevel.init.levelID.ToString(), CurrentLevel.init.HitCount.ToString());
+        SDKFuc.instance.LogEvent("Hit", hitParams);
         //命中弱点打印日志
         Debug.Log("第" + CurrentLevel.init.levelID + "关通关" + " 弱点命中数" + CurrentLevel.init.WeaknessHetCount);
-        Dictionary<string, string> dic3 = new Dictionary<string, string>();
-        dic3.Add(CurrentLevel.init.levelID.ToString(), CurrentLevel.init.WeaknessHetCount.ToString());
-        SDKFuc.instance.LogEvent("Hitweakness", dic3);
+        Dictionary<string, string> weaknessHitParams = new Dictionary<string, string>();
+        weaknessHitParams.Add(CurrentLevel.init.levelID.ToString(), CurrentLevel.init.WeaknessHetCount.ToString());
+        SDKFuc.instance.LogEvent("Hitweakness", weaknessHitParams);
         //攻击落空打印日志
         Debug.Log("第" + CurrentLevel.init.levelID + "关通关" + " 攻击落空次数" + CurrentLevel.init.MissCount);
-        Dictionary<string, string> dic4 = new Dictionary<string, string>();
-        dic4.Add(CurrentLevel.init.levelID.ToString(), CurrentLevel.init.MissCount.ToString());
-        SDKFuc.instance.LogEvent("Frustrated", dic4);
+        Dictionary<string, string> missParams = new Dictionary<string, string>();
+        missParams.Add(CurrentLevel.init.levelID.ToString(), CurrentLevel.init.MissCount.ToString());
+        SDKFuc.instance.LogEvent("Frustrated", missParams);
         //最大连击数打印日志
         Debug.Log("第" + CurrentLevel.init.levelID + "关通关" + " 最大连击数" + CurrentLevel.init.MaxBatter);
-        Dictionary<string, string> dic5 = new Dictionary<string, string>();
-        dic5.Add(CurrentLevel.init.levelID.ToString(), CurrentLevel.init.MaxBatter.ToString());
-        SDKFuc.instance.LogEvent("MaxBatter", dic5);
+        Dictionary<string, string> maxBatterParams = new Dictionary<string, string>();
+        maxBatterParams.Add(CurrentLevel.init.levelID.ToString(), CurrentLevel.init.MaxBatter.ToString());
+        SDKFuc.instance.LogEvent("MaxBatter", maxBatterParams);
         //平均连击数打印日志
         Debug.Log("第" + CurrentLevel.init.levelID + "关通关" + " 平均连击数" + CurrentLevel.init.AverageBatter);
-        Dictionary<string, string> dic6 = new Dictionary<string, string>();
-        dic6.Add(CurrentLevel.init.levelID.ToString(), CurrentLevel.init.AverageBatter.ToString());
-        SDKFuc.instance.LogEvent("AverageBatter", dic6);
+        Dictionary<string, string> averageBatterParams = new Dictionary<string, string>();
+        averageBatterParams.Add(CurrentLevel.init.levelID.ToString(), CurrentLevel.init.AverageBatter.ToString());
+        SDKFuc.instance.LogEvent("AverageBatter", averageBatterParams);
         //类等级日志打印
         foreach (var item in CurrentLevel.init.weapTypeLv)
         {
             Debug.Log("武器类型" + item.Key + "总等级为" + item.Value);
-            Dictionary<string, string> dic7 = new Dictionary<string, string>();
-            dic7.Add(CurrentLevel.init.levelID.ToString(), item.Value.ToString());
-            SDKFuc.instance.LogEvent(item.Key + "WeaponLv", dic7);
+            Dictionary<string, string> weaponLvParams = new Dictionary<string, string>();
+            weaponLvParams.Add(CurrentLevel.init.levelID.ToString(), item.Value.ToString());
+            SDKFuc.instance.LogEvent(item.Key + "WeaponLv", weaponLvParams);
         }
         //类解锁顺序日志
         foreach (var item in CurrentLevel.init.weapTypeUnlockOrder)
         {
             Debug.Log("武器类型" + item.Key + " 解锁层级 " + item.Value);
-            Dictionary<string, string> dic8 = new Dictionary<string, string>();
-            dic8.Add(CurrentLevel.init.levelID.ToString(), item.Value.ToString());
-            SDKFuc.instance.LogEvent(item.Key + "WeaponUnlock", dic8);
+            Dictionary<string, string> weaponUnlockParams = new Dictionary<string, string>();
+            weaponUnlockParams.Add(CurrentLevel.init.levelID.ToString(), item.Value.ToString());
+            SDKFuc.instance.LogEvent(item.Key + "WeaponUnlock", weaponUnlockParams);
         }
         //类使用率日志
         foreach (var item in CurrentLevel.init.weapTypeUsed)
@@ -916,9 +916,9 @@ public class UIManager : MonoBehaviour
                 usage = "未使用";
             }
             Debug.Log("武器类型" + item.Key + "---" + usage);
-            Dictionary<string, string> dic9 = new Dictionary<string, string>();
-            dic9.Add(CurrentLevel.init.levelID.ToString(),usage);
-            SDKFuc.instance.LogEvent(item.Key + "WeaponUsed", dic9);
+            Dictionary<string, string> weaponUsedParams = new Dictionary<string, string>();
+            weaponUsedParams.Add(CurrentLevel.init.levelID.ToString(),usage);
+            SDKFuc.instance.LogEvent(item.Key + "WeaponUsed", weaponUsedParams);
         }
         //通关清除类数据
         CurrentLevel.init.ClearLevSumInfo();
