@@ -1275,30 +1275,29 @@ public class UIManager : MonoBehaviour
     /// <param name="day"></param>
     public void ChangeLevelLoading(string day)
     {
-        string day1 = day;
         transform.Find("Loading-Page").Find("Level").Find("Day").Find("Right").gameObject.SetActive(false);
         transform.Find("Loading-Page").Find("Level").Find("Day").Find("Left").gameObject.SetActive(false);
         transform.Find("Loading-Page").Find("Level").Find("Day").Find("Center").gameObject.SetActive(false);
-        if (day1.Length == 1)
+        if (day.Length == 1)
         {
             transform.Find("Loading-Page").Find("Level").Find("Day").Find("Left").gameObject.SetActive(true);
-            transform.Find("Loading-Page").Find("Level").Find("Day").Find("Left").GetComponent<Image>().sprite = number[int.Parse(day1.Substring(0, 1))];
+            transform.Find("Loading-Page").Find("Level").Find("Day").Find("Left").GetComponent<Image>().sprite = number[int.Parse(day.Substring(0, 1))];
         }
-        else if (day1.Length == 2)
+        else if (day.Length == 2)
         {
             transform.Find("Loading-Page").Find("Level").Find("Day").Find("Left").gameObject.SetActive(true);
             transform.Find("Loading-Page").Find("Level").Find("Day").Find("Center").gameObject.SetActive(true);
-            transform.Find("Loading-Page").Find("Level").Find("Day").Find("Left").GetComponent<Image>().sprite = number[int.Parse(day1.Substring(0, 1))];
-            transform.Find("Loading-Page").Find("Level").Find("Day").Find("Center").GetComponent<Image>().sprite = number[int.Parse(day1.Substring(1, 1))];
+            transform.Find("Loading-Page").Find("Level").Find("Day").Find("Left").GetComponent<Image>().sprite = number[int.Parse(day.Substring(0, 1))];
+            transform.Find("Loading-Page").Find("Level").Find("Day").Find("Center").GetComponent<Image>().sprite = number[int.Parse(day.Substring(1, 1))];
         }
         else
         {
             transform.Find("Loading-Page").Find("Level").Find("Day").Find("Right").gameObject.SetActive(true);
             transform.Find("Loading-Page").Find("Level").Find("Day").Find("Left").gameObject.SetActive(true);
             transform.Find("Loading-Page").Find("Level").Find("Day").Find("Center").gameObject.SetActive(true);
-            transform.Find("Loading-Page").Find("Level").Find("Day").Find("Left").GetComponent<Image>().sprite = number[int.Parse(day1.Substring(0, 1))];
-            transform.Find("Loading-Page").Find("Level").Find("Day").Find("Center").GetComponent<Image>().sprite = number[int.Parse(day1.Substring(1, 1))];
-            transform.Find("Loading-Page").Find("Level").Find("Day").Find("Right").GetComponent<Image>().sprite = number[int.Parse(day1.Substring(2, 1))];
+            transform.Find("Loading-Page").Find("Level").Find("Day").Find("Left").GetComponent<Image>().sprite = number[int.Parse(day.Substring(0, 1))];
+            transform.Find("Loading-Page").Find("Level").Find("Day").Find("Center").GetComponent<Image>().sprite = number[int.Parse(day.Substring(1, 1))];
+            transform.Find("Loading-Page").Find("Level").Find("Day").Find("Right").GetComponent<Image>().sprite = number[int.Parse(day.Substring(2, 1))];
         }
     }
     /// <summary>
