@@ -1318,7 +1318,7 @@ public class UIManager : MonoBehaviour
         else if(int.Parse(num) < 100)
         {
             obj.transform.Find("Bg").Find("ItemImage").Find("Level").Find("left").GetComponent<Image>().sprite = lvNumber[int.Parse(num.Substring(0, 1))];
-            obj.transform.Find("Bg").Find("ItemImage").Find("Level").Find("mid").GetComponent<Image>().sprite = lvNumber[int.Parse(num.ToString().Substring(1, 1))];
+            obj.transform.Find("Bg").Find("ItemImage").Find("Level").Find("mid").GetComponent<Image>().sprite = lvNumber[int.Parse(num.Substring(1, 1))];
             obj.transform.Find("Bg").Find("ItemImage").Find("Level").Find("mid").gameObject.SetActive(true);
             obj.transform.Find("Bg").Find("ItemImage").Find("Level").Find("right").gameObject.SetActive(false);
          
@@ -1326,8 +1326,8 @@ public class UIManager : MonoBehaviour
         else
         {
             obj.transform.Find("Bg").Find("ItemImage").Find("Level").Find("left").GetComponent<Image>().sprite = lvNumber[int.Parse(num.Substring(0, 1))];
-            obj.transform.Find("Bg").Find("ItemImage").Find("Level").Find("mid").GetComponent<Image>().sprite = lvNumber[int.Parse(num.ToString().Substring(1, 1))];
-            obj.transform.Find("Bg").Find("ItemImage").Find("Level").Find("right").GetComponent<Image>().sprite = lvNumber[int.Parse(num.ToString().Substring(2, 1))];
+            obj.transform.Find("Bg").Find("ItemImage").Find("Level").Find("mid").GetComponent<Image>().sprite = lvNumber[int.Parse(num.Substring(1, 1))];
+            obj.transform.Find("Bg").Find("ItemImage").Find("Level").Find("right").GetComponent<Image>().sprite = lvNumber[int.Parse(num.Substring(2, 1))];
             obj.transform.Find("Bg").Find("ItemImage").Find("Level").Find("mid").gameObject.SetActive(true);
             obj.transform.Find("Bg").Find("ItemImage").Find("Level").Find("right").gameObject.SetActive(true);
 
